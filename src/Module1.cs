@@ -1,0 +1,737 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Security;
+using System.Windows.Forms;
+
+internal partial class Module1
+{
+  internal static unsafe void* zg(ConferenceGetAttendeeListCallback* self, uint flags)
+  {
+    // Cleanup must run before delete, because after delete the memory behind self may no longer be
+    // read.
+    aae(self);
+    // Bit 0 of flags selects whether storage is released after the destructor body runs; with an
+    // even value only cleanup happens and the caller keeps ownership of the memory. Returning self
+    // either way lets the caller chain or inspect the address.
+    if ((int) flags % 2 != 0) {
+      delete((void*) self);
+    }
+    return (void*) self;
+  }
+  internal static unsafe void* zh(ConferenceShareStatusCallback* self, uint flags)
+  {
+    // Same deleting-destructor pattern: cleanup first, then free only when flags is odd, so a
+    // value of 1 frees and 0 does not.
+    aai(self);
+    if ((int) flags % 2 != 0) {
+      delete((void*) self);
+    }
+    return (void*) self;
+  }
+  internal static unsafe void* zi(VCConferenceListener* self, uint flags)
+  {
+    // Same pattern for the conference listener; the listener's own cleanup must finish before its
+    // storage can be released.
+    zn(self);
+    if ((int) flags % 2 != 0) {
+      delete((void*) self);
+    }
+    return (void*) self;
+  }
+  [System.Diagnostics.DebuggerStepThrough()]
+  [System.Security.SecurityCritical()]
+  internal static unsafe ax* zj(ax* self, vc_cli.ConferenceListener target)
+  {
+    // The first 4 bytes of the holder store a GCHandle as a 32-bit int; this cast assumes a 32-bit
+    // process, where IntPtr fits in an int.
+    System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
+    GCHandle handle = GCHandle.FromIntPtr(handlePointer);
+    // Replacing Target keeps the same handle slot, so native code that stored this holder sees the
+    // new listener without re-registering.
+    handle.Target = target;
+    return self;
+  }
+  [System.Diagnostics.DebuggerStepThrough()]
+  [System.Security.SecurityCritical()]
+  internal static unsafe ay* zk(ay* self, vc_cli.Conference.GetAttendeeListCallback target)
+  {
+    // Same 32-bit handle slot as above, here holding the attendee-list callback.
+    System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
+    GCHandle handle = GCHandle.FromIntPtr(handlePointer);
+    handle.Target = target;
+    return self;
+  }
+  [System.Diagnostics.DebuggerStepThrough()]
+  [System.Security.SecurityCritical()]
+  internal static unsafe az* zl(az* self, vc_cli.Conference.ShareStatusCallback target)
+  {
+    // Same 32-bit handle slot, here holding the share-status callback.
+    System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
+    GCHandle handle = GCHandle.FromIntPtr(handlePointer);
+    handle.Target = target;
+    return self;
+  }
+  internal static unsafe void zp(VCConferenceListener* self, [MarshalAs(UnmanagedType.U1)] bool isPrivate, char* confId)
+  {
+    object[] arg = new object[0];
+    util_cli.Logger.getInstance().debug("VCConferenceListener::onConferenceActive()", arg);
+    // The native string is copied before the try block; a null or unterminated confId fails here
+    // and is not turned into an onConferenceError report.
+    string confId_cli = new String(confId);
+    try {
+      // The managed listener holder sits 4 bytes past the start of the native object, so the
+      // holder's address is self plus 4.
+      aan((ax*) ((int) self + 4)).onConferenceActive(isPrivate, confId_cli);
+    } catch (Exception error) {
+      object[] _messageArgs = new object[] { error.Message };
+      util_cli.Logger.getInstance().error("Error in onConferenceActive() [{0}]", _messageArgs);
+      vc_cli.ConferenceException ex = new vc_cli.ConferenceException(vc_cli.ConferenceException.ConferenceError.INTERNAL_ERROR, vc_cli.ConferenceException.ConferenceDetailError.CONFERENCE_ERROR_UNKNOWN, "Error in onConferenceActive() [" + error.Message + "]");
+      aan((ax*) ((int) self + 4)).onConferenceError(ex);
+    }
+  }
+  internal static unsafe void zq(VCConferenceListener* self)
+  {
+    object[] arg = new object[0];
+    util_cli.Logger.getInstance().debug("VCConferenceListener::onConferenceEnded()", arg);
+    try {
+      // Same catch-and-report rule as onConferenceActive: a listener failure becomes an
+      // onConferenceError call on the same listener.
+      aan((ax*) ((int) self + 4)).onConferenceEnded();
+    } catch (Exception error) {
+      object[] _messageArgs = new object[] { error.Message };
+      util_cli.Logger.getInstance().error("Error in onConferenceEnded() [{0}]", _messageArgs);
+      vc_cli.ConferenceException ex = new vc_cli.ConferenceException(vc_cli.ConferenceException.ConferenceError.INTERNAL_ERROR, vc_cli.ConferenceException.ConferenceDetailError.CONFERENCE_ERROR_UNKNOWN, "Error in onConferenceEnded() [" + error.Message + "]");
+      aan((ax*) ((int) self + 4)).onConferenceError(ex);
+    }
+  }
+  internal static unsafe void zs(VCConferenceListener* self)
+  {
+    object[] arg = new object[0];
+    util_cli.Logger.getInstance().debug("VCConferenceListener::onInviteCancelled()", arg);
+    try {
+      aan((ax*) ((int) self + 4)).onInviteCancelled();
+    } catch (Exception error) {
+      object[] _messageArgs = new object[] { error.Message };
+      util_cli.Logger.getInstance().error("Error in onInviteCancelled() [{0}]", _messageArgs);
+      vc_cli.ConferenceException ex = new vc_cli.ConferenceException(vc_cli.ConferenceException.ConferenceError.INTERNAL_ERROR, vc_cli.ConferenceException.ConferenceDetailError.CONFERENCE_ERROR_UNKNOWN, "Error in onInviteCancelled() [" + error.Message + "]");
+      aan((ax*) ((int) self + 4)).onConferenceError(ex);
+    }
+  }
+  internal static unsafe void zt(VCConferenceListener* self)
+  {
+    object[] arg = new object[0];
+    util_cli.Logger.getInstance().debug("VCConferenceListener::onInviteTrying()", arg);
+    try {
+      aan((ax*) ((int) self + 4)).onInviteTrying();
+    } catch (Exception error) {
+      object[] _messageArgs = new object[] { error.Message };
+      util_cli.Logger.getInstance().error("Error in onInviteTrying() [{0}]", _messageArgs);
+      vc_cli.ConferenceException ex = new vc_cli.ConferenceException(vc_cli.ConferenceException.ConferenceError.INTERNAL_ERROR, vc_cli.ConferenceException.ConferenceDetailError.CONFERENCE_ERROR_UNKNOWN, "Error in onInviteTrying() [" + error.Message + "]");
+      aan((ax*) ((int) self + 4)).onConferenceError(ex);
+    }
+  }
+  internal static unsafe void zu(VCConferenceListener* self)
+  {
+    object[] arg = new object[0];
+    util_cli.Logger.getInstance().debug("VCConferenceListener::onInviting()", arg);
+    try {
+      aan((ax*) ((int) self + 4)).onInviting();
+    } catch (Exception error) {
+      object[] _messageArgs = new object[] { error.Message };
+      util_cli.Logger.getInstance().error("Error in onInviting() [{0}]", _messageArgs);
+      vc_cli.ConferenceException ex = new vc_cli.ConferenceException(vc_cli.ConferenceException.ConferenceError.INTERNAL_ERROR, vc_cli.ConferenceException.ConferenceDetailError.CONFERENCE_ERROR_UNKNOWN, "Error in onInviting() [" + error.Message + "]");
+      aan((ax*) ((int) self + 4)).onConferenceError(ex);
+    }
+  }
+  internal static unsafe void zv(VCConferenceListener* self, char* confId)
+  {
+    object[] arg = new object[0];
+    util_cli.Logger.getInstance().debug("VCConferenceListener::onJoinAccepted()", arg);
+    string confId_cli = new String(confId);
+    try {
+      aan((ax*) ((int) self + 4)).onJoinAccepted(confId_cli);
+    } catch (Exception error) {
+      object[] _messageArgs = new object[] { error.Message };
+      util_cli.Logger.getInstance().error("Error in onJoinAccepted() [{0}]", _messageArgs);
+      vc_cli.ConferenceException ex = new vc_cli.ConferenceException(vc_cli.ConferenceException.ConferenceError.INTERNAL_ERROR, vc_cli.ConferenceException.ConferenceDetailError.CONFERENCE_ERROR_UNKNOWN, "Error in onJoinAccepted() [" + error.Message + "]");
+      aan((ax*) ((int) self + 4)).onConferenceError(ex);
+    }
+  }
+  internal static unsafe void zw(VCConferenceListener* self)
+  {
+    object[] arg = new object[0];
+    util_cli.Logger.getInstance().debug("VCConferenceListener::onLeaving()", arg);
+    try {
+      aan((ax*) ((int) self + 4)).onLeaving();
+    } catch (Exception error) {
+      object[] _messageArgs = new object[] { error.Message };
+      util_cli.Logger.getInstance().error("Error in onLeaving() [{0}]", _messageArgs);
+      vc_cli.ConferenceException ex = new vc_cli.ConferenceException(vc_cli.ConferenceException.ConferenceError.INTERNAL_ERROR, vc_cli.ConferenceException.ConferenceDetailError.CONFERENCE_ERROR_UNKNOWN, "Error in onLeaving() [" + error.Message + "]");
+      aan((ax*) ((int) self + 4)).onConferenceError(ex);
+    }
+  }
+  internal static unsafe void zz(VCConferenceListener* self)
+  {
+    object[] arg = new object[0];
+    util_cli.Logger.getInstance().debug("VCConferenceListener::onRoomCreated()", arg);
+    try {
+      aan((ax*) ((int) self + 4)).onRoomCreated();
+    } catch (Exception error) {
+      object[] _messageArgs = new object[] { error.Message };
+      util_cli.Logger.getInstance().error("Error in onRoomCreated() [{0}]", _messageArgs);
+      vc_cli.ConferenceException ex = new vc_cli.ConferenceException(vc_cli.ConferenceException.ConferenceError.INTERNAL_ERROR, vc_cli.ConferenceException.ConferenceDetailError.CONFERENCE_ERROR_UNKNOWN, "Error in onRoomCreated() [" + error.Message + "]");
+      aan((ax*) ((int) self + 4)).onConferenceError(ex);
+    }
+  }
+  internal static unsafe void aaa(VCConferenceListener* self, [MarshalAs(UnmanagedType.U1)] bool isAdding)
+  {
+    object[] arg = new object[1];
+    // The flag is boxed into the log arguments so the debug line records whether a share was added
+    // or removed.
+    arg[0] = isAdding;
+    util_cli.Logger.getInstance().debug("VCConferenceListener::onShare({0})", arg);
+    try {
+      aan((ax*) ((int) self + 4)).onShare(isAdding);
+    } catch (Exception error) {
+      object[] _messageArgs = new object[] { error.Message };
+      util_cli.Logger.getInstance().error("Error in onShare() [{0}]", _messageArgs);
+      vc_cli.ConferenceException ex = new vc_cli.ConferenceException(vc_cli.ConferenceException.ConferenceError.INTERNAL_ERROR, vc_cli.ConferenceException.ConferenceDetailError.CONFERENCE_ERROR_UNKNOWN, "Error in onShare() [" + error.Message + "]");
+      aan((ax*) ((int) self + 4)).onConferenceError(ex);
+    }
+  }
+  internal static unsafe void aab(VCConferenceListener* self, uint code, uint count)
+  {
+    object[] arg = new object[2];
+    // Both values are logged before dispatch, so they show up even if the listener throws.
+    arg[0] = code;
+    arg[1] = count;
+    util_cli.Logger.getInstance().debug("VCConferenceListener::onKeyNotice({0}, {1})", arg);
+    try {
+      aan((ax*) ((int) self + 4)).onKeyNotice(code, count);
+    } catch (Exception error) {
+      object[] _messageArgs = new object[] { error.Message };
+      util_cli.Logger.getInstance().error("Error in onKeyNotice() [{0}]", _messageArgs);
+      vc_cli.ConferenceException ex = new vc_cli.ConferenceException(vc_cli.ConferenceException.ConferenceError.INTERNAL_ERROR, vc_cli.ConferenceException.ConferenceDetailError.CONFERENCE_ERROR_UNKNOWN, "Error in onKeyNotice() [" + error.Message + "]");
+      aan((ax*) ((int) self + 4)).onConferenceError(ex);
+    }
+  }
+  internal static unsafe void aac(VCConferenceListener* self, char* cid, vc.Conference.MediaType media_type, uint buttonId, uint count)
+  {
+    // The id is converted before logging because it is both logged and passed on; a failure here
+    // happens outside the try block.
+    string cid_cli = new String(cid);
+    object[] arg = new object[4];
+    arg[0] = cid_cli;
+    // The media type is logged as its integer value; the casts below assume the managed MediaType
+    // and ButtonId enums use the same numbers as the native values.
+    arg[1] = (int) media_type;
+    arg[2] = buttonId;
+    arg[3] = count;
+    util_cli.Logger.getInstance().debug("VCConferenceListener::onParticipantClicked({0}, {1}, {2}, {3})", arg);
+    try {
+      aan((ax*) ((int) self + 4)).onParticipantClicked(cid_cli, (vc_cli.MediaType) media_type, (vc_cli.ButtonId) buttonId, count);
+    } catch (Exception error) {
+      object[] _messageArgs = new object[] { error.Message };
+      util_cli.Logger.getInstance().error("Error in onParticipantClicked() [{0}]", _messageArgs);
+      vc_cli.ConferenceException ex = new vc_cli.ConferenceException(vc_cli.ConferenceException.ConferenceError.INTERNAL_ERROR, vc_cli.ConferenceException.ConferenceDetailError.CONFERENCE_ERROR_UNKNOWN, "Error in onParticipantClicked() [" + error.Message + "]");
+      aan((ax*) ((int) self + 4)).onConferenceError(ex);
+    }
+  }
+  internal static unsafe void aaj(ConferenceShareStatusCallback* self, [MarshalAs(UnmanagedType.U1)] bool succeeded, HWND__* windowHandle)
+  {
+    object[] arg = new object[0];
+    util_cli.Logger.getInstance().debug("ConferenceShareStatusCallback::onAddShare()", arg);
+    // The window handle is only wrapped as an IntPtr, not owned, so this bridge never closes it.
+    IntPtr windowHandle_cli = new IntPtr((void*) windowHandle);
+    // Unlike the listener events, share-status callbacks have no try block, so an exception from
+    // the callback leaves this method.
+    aat((az*) ((int) self + 4)).onAddShare(succeeded, windowHandle_cli);
+  }
+  internal static unsafe void aak(ConferenceShareStatusCallback* self, [MarshalAs(UnmanagedType.U1)] bool succeeded, HWND__* windowHandle)
+  {
+    object[] arg = new object[0];
+    util_cli.Logger.getInstance().debug("ConferenceShareStatusCallback::onRemoveShare()", arg);
+    IntPtr windowHandle_cli = new IntPtr((void*) windowHandle);
+    aat((az*) ((int) self + 4)).onRemoveShare(succeeded, windowHandle_cli);
+  }
+  [System.Diagnostics.DebuggerStepThrough()]
+  [System.Security.SecuritySafeCritical()]
+  internal static unsafe ax* aal(ax* self)
+  {
+    // A handle is allocated with a null target, and the target is set later; lookups before that
+    // return null, and callers that do not check will get a null reference.
+    IntPtr handle = GCHandle.ToIntPtr(GCHandle.Alloc(null));
+    *((int*) self) = handle.ToInt32();
+    return self;
+  }
+  [System.Diagnostics.DebuggerStepThrough()]
+  [System.Security.SecurityCritical()]
+  internal static unsafe void aam(ax* self)
+  {
+    // Free releases the handle slot, and zeroing the stored int marks it released; freeing it
+    // again would mean calling FromIntPtr on zero, which the runtime rejects.
+    System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
+    GCHandle handle = GCHandle.FromIntPtr(handlePointer);
+    handle.Free();
+    *((int*) self) = 0;
+  }
+  [System.Security.SecuritySafeCritical()]
+  internal static unsafe vc_cli.ConferenceListener aan(ax* self)
+  {
+    System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
+    GCHandle handle = GCHandle.FromIntPtr(handlePointer);
+    // The cast throws InvalidCastException if the slot holds some other type, and returns null if
+    // no target was set.
+    return (vc_cli.ConferenceListener) handle.Target;
+  }
+  [System.Diagnostics.DebuggerStepThrough()]
+  [System.Security.SecuritySafeCritical()]
+  internal static unsafe ay* aao(ay* self)
+  {
+    IntPtr handle = GCHandle.ToIntPtr(GCHandle.Alloc(null));
+    *((int*) self) = handle.ToInt32();
+    return self;
+  }
+  [System.Diagnostics.DebuggerStepThrough()]
+  [System.Security.SecurityCritical()]
+  internal static unsafe void aap(ay* self)
+  {
+    System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
+    GCHandle handle = GCHandle.FromIntPtr(handlePointer);
+    handle.Free();
+    *((int*) self) = 0;
+  }
+  [System.Security.SecuritySafeCritical()]
+  internal static unsafe vc_cli.Conference.GetAttendeeListCallback aaq(ay* self)
+  {
+    System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
+    GCHandle handle = GCHandle.FromIntPtr(handlePointer);
+    return (vc_cli.Conference.GetAttendeeListCallback) handle.Target;
+  }
+  [System.Diagnostics.DebuggerStepThrough()]
+  [System.Security.SecuritySafeCritical()]
+  internal static unsafe az* aar(az* self)
+  {
+    IntPtr handle = GCHandle.ToIntPtr(GCHandle.Alloc(null));
+    *((int*) self) = handle.ToInt32();
+    return self;
+  }
+  [System.Diagnostics.DebuggerStepThrough()]
+  [System.Security.SecurityCritical()]
+  internal static unsafe void aas(az* self)
+  {
+    System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
+    GCHandle handle = GCHandle.FromIntPtr(handlePointer);
+    handle.Free();
+    *((int*) self) = 0;
+  }
+  [System.Security.SecuritySafeCritical()]
+  internal static unsafe vc_cli.Conference.ShareStatusCallback aat(az* self)
+  {
+    System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
+    GCHandle handle = GCHandle.FromIntPtr(handlePointer);
+    return (vc_cli.Conference.ShareStatusCallback) handle.Target;
+  }
+  [System.Diagnostics.DebuggerStepThrough()]
+  [System.Security.SecuritySafeCritical()]
+  internal static unsafe bl* aay(bl* self)
+  {
+    IntPtr handle = GCHandle.ToIntPtr(GCHandle.Alloc(null));
+    *((int*) self) = handle.ToInt32();
+    return self;
+  }
+  [System.Diagnostics.DebuggerStepThrough()]
+  [System.Security.SecurityCritical()]
+  internal static unsafe void aaz(bl* self)
+  {
+    System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
+    GCHandle handle = GCHandle.FromIntPtr(handlePointer);
+    handle.Free();
+    *((int*) self) = 0;
+  }
+  [System.Security.SecuritySafeCritical()]
+  internal static unsafe vc_cli.ContactChangedListener aba(bl* self)
+  {
+    System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
+    GCHandle handle = GCHandle.FromIntPtr(handlePointer);
+    return (vc_cli.ContactChangedListener) handle.Target;
+  }
+  internal static string formatMessage(string format, params object[] arg)
+  {
+    // With no arguments the format text is returned unchanged, so literal braces in a message
+    // without arguments are not parsed as placeholders.
+    if (arg.Length < 1)
+      {
+      return format;
+    }
+    // String.Format throws FormatException when a placeholder index goes past the end of arg, for
+    // example "{1}" with one argument.
+    return String.Format(format, arg);
+  }
+  internal static unsafe void abd(LogUploadClientCallback* self)
+  {
+    object[] arg = new object[0];
+    util_cli.Logger.getInstance().debug("LogUploadClientCallback::onCanceled()", arg);
+    // The managed callback holder sits 4 bytes into the native object; it is typed as
+    // LogUploadClientCallback here but is only used as a bx holder.
+    LogUploadClientCallback* request = (LogUploadClientCallback*) ((int) self + 4);
+    // The null check lets upload events arrive before a callback is attached, or after it has been
+    // cleared, without failing.
+    if (abk((bx*) request) != null) {
+      abl((bx*) request).onCanceled();
+    }
+  }
+  internal static unsafe void abf(LogUploadClientCallback* self)
+  {
+    object[] arg = new object[0];
+    util_cli.Logger.getInstance().debug("LogUploadClientCallback::onFinished()", arg);
+    LogUploadClientCallback* request = (LogUploadClientCallback*) ((int) self + 4);
+    if (abk((bx*) request) != null) {
+      abl((bx*) request).onFinished();
+    }
+  }
+  internal static unsafe void abg(LogUploadClientCallback* self, int progress, int total)
+  {
+    // Progress values are not logged; the argument array is empty on purpose so each update costs
+    // only one fixed debug line.
+    object[] arg = new object[0];
+    util_cli.Logger.getInstance().debug("LogUploadClientCallback::onProgress()", arg);
+    LogUploadClientCallback* request = (LogUploadClientCallback*) ((int) self + 4);
+    if (abk((bx*) request) != null) {
+      abl((bx*) request).onProgress(progress, total);
+    }
+  }
+  [System.Diagnostics.DebuggerStepThrough()]
+  [System.Security.SecuritySafeCritical()]
+  internal static unsafe bx* abh(bx* self)
+  {
+    IntPtr handle = GCHandle.ToIntPtr(GCHandle.Alloc(null));
+    *((int*) self) = handle.ToInt32();
+    return self;
+  }
+  [System.Diagnostics.DebuggerStepThrough()]
+  [System.Security.SecurityCritical()]
+  internal static unsafe void abi(bx* self)
+  {
+    System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
+    GCHandle handle = GCHandle.FromIntPtr(handlePointer);
+    handle.Free();
+    *((int*) self) = 0;
+  }
+  [System.Diagnostics.DebuggerStepThrough()]
+  [System.Security.SecurityCritical()]
+  internal static unsafe bx* abj(bx* self, vc_cli.LogUploadClient.Callback target)
+  {
+    System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
+    GCHandle handle = GCHandle.FromIntPtr(handlePointer);
+    handle.Target = target;
+    return self;
+  }
+  [System.Security.SecuritySafeCritical()]
+  internal static unsafe vc_cli.LogUploadClient.Callback abk(bx* self)
+  {
+    System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
+    GCHandle handle = GCHandle.FromIntPtr(handlePointer);
+    return (vc_cli.LogUploadClient.Callback) handle.Target;
+  }
+  [System.Security.SecuritySafeCritical()]
+  internal static unsafe vc_cli.LogUploadClient.Callback abl(bx* self)
+  {
+    System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
+    GCHandle handle = GCHandle.FromIntPtr(handlePointer);
+    return (vc_cli.LogUploadClient.Callback) handle.Target;
+  }
+  internal static unsafe void* abm(LogUploadClientCallback* self, uint flags)
+  {
+    // Same deleting-destructor pattern: cleanup always runs, and storage is freed only when bit 0
+    // of flags is set.
+    abc(self);
+    if ((int) flags % 2 != 0) {
+      delete((void*) self);
+    }
+    return (void*) self;
+  }
+  internal static unsafe void abn(vc.QuestionnaireClient.QuestionnaireClientException* self)
+  {
+    // The exception's cleanup is forwarded to the base VCException cleanup, so the base type owns
+    // every resource freed here.
+    alp((vc.VCException*) self);
+  }
+  internal static unsafe vc.QuestionnaireClient.QuestionnaireError abo(vc.QuestionnaireClient.QuestionnaireClientException* self)
+  {
+    // The error code is read as an int at byte offset 520 of the exception object; this depends on
+    // the native class layout staying the same.
+    return (vc.QuestionnaireClient.QuestionnaireError) *((int*) ((int) self + 520));
+  }
+  internal static unsafe void* abp(SessionContactRequestCallback* self, uint flags)
+  {
+    // The session callback destructors all follow the pattern above: type-specific cleanup, then
+    // free only when flags is odd.
+    acj(self);
+    if ((int) flags % 2 != 0) {
+      delete((void*) self);
+    }
+    return (void*) self;
+  }
+  internal static unsafe void* abq(SessionGetUserNameCallback* self, uint flags)
+  {
+    acn(self);
+    if ((int) flags % 2 != 0) {
+      delete((void*) self);
+    }
+    return (void*) self;
+  }
+  internal static unsafe void* abr(SessionUploadLogFileCallback* self, uint flags)
+  {
+    acq(self);
+    if ((int) flags % 2 != 0) {
+      delete((void*) self);
+    }
+    return (void*) self;
+  }
+  internal static unsafe void* abs(LocalMessageHandler* self, uint flags)
+  {
+    acw(self);
+    if ((int) flags % 2 != 0) {
+      delete((void*) self);
+    }
+    return (void*) self;
+  }
+  internal static unsafe void* abt(VCSessionListener* self, uint flags)
+  {
+    acd(self);
+    if ((int) flags % 2 != 0) {
+      delete((void*) self);
+    }
+    return (void*) self;
+  }
+  internal static unsafe void* abu(VCContactChangedListener* self, uint flags)
+  {
+    aav(self);
+    if ((int) flags % 2 != 0) {
+      delete((void*) self);
+    }
+    return (void*) self;
+  }
+  [System.Diagnostics.DebuggerStepThrough()]
+  [System.Security.SecurityCritical()]
+  internal static unsafe cg* abv(cg* self, vc_cli.SessionListener target)
+  {
+    // Session listener handle slot, with the same 32-bit int storage and target-replacement rules
+    // as the conference holders.
+    System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
+    GCHandle handle = GCHandle.FromIntPtr(handlePointer);
+    handle.Target = target;
+    return self;
+  }
+  [System.Diagnostics.DebuggerStepThrough()]
+  [System.Security.SecurityCritical()]
+  internal static unsafe ch* abw(ch* self, vc_cli.Session.ContactRequestCallback target)
+  {
+    System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
+    GCHandle handle = GCHandle.FromIntPtr(handlePointer);
+    handle.Target = target;
+    return self;
+  }
+  [System.Diagnostics.DebuggerStepThrough()]
+  [System.Security.SecurityCritical()]
+  internal static unsafe ci* abx(ci* self, vc_cli.Session.GetUserNameCallback target)
+  {
+    System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
+    GCHandle handle = GCHandle.FromIntPtr(handlePointer);
+    handle.Target = target;
+    return self;
+  }
+  [System.Diagnostics.DebuggerStepThrough()]
+  [System.Security.SecurityCritical()]
+  internal static unsafe cj* aby(cj* self, vc_cli.MessageHandler target)
+  {
+    // Message-handler slot; abz and aca below read it the same way.
+    System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
+    GCHandle handle = GCHandle.FromIntPtr(handlePointer);
+    handle.Target = target;
+    return self;
+  }
+  [System.Security.SecuritySafeCritical()]
+  internal static unsafe vc_cli.MessageHandler abz(cj* self)
+  {
+    System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
+    GCHandle handle = GCHandle.FromIntPtr(handlePointer);
+    return (vc_cli.MessageHandler) handle.Target;
+  }
+  [System.Security.SecuritySafeCritical()]
+  internal static unsafe vc_cli.MessageHandler aca(cj* self)
+  {
+    System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
+    GCHandle handle = GCHandle.FromIntPtr(handlePointer);
+    return (vc_cli.MessageHandler) handle.Target;
+  }
+  [System.Diagnostics.DebuggerStepThrough()]
+  [System.Security.SecurityCritical()]
+  internal static unsafe bl* acb(bl* self, vc_cli.ContactChangedListener target)
+  {
+    System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
+    GCHandle handle = GCHandle.FromIntPtr(handlePointer);
+    handle.Target = target;
+    return self;
+  }
+  internal static unsafe void ace(VCSessionListener* self)
+  {
+    object[] arg = new object[0];
+    util_cli.Logger.getInstance().debug("VCSessionListener::onAuthSuccess()", arg);
+    try {
+      // Session listener holder at self plus 4. A listener failure is reported through onError as
+      // INTERNAL_ERROR with CONTACT_ERROR_UNKNOWN.
+      adh((cg*) ((int) self + 4)).onAuthSuccess();
+    } catch (Exception error) {
+      object[] _messageArgs = new object[] { error.Message };
+      util_cli.Logger.getInstance().error("Error in onAuthSuccess() [{0}]", _messageArgs);
+      vc_cli.SessionException ex = new vc_cli.SessionException(vc_cli.SessionException.SessionError.INTERNAL_ERROR, vc_cli.SessionException.SessionDetailError.CONTACT_ERROR_UNKNOWN, "Error in onAuthSuccess() [" + error.Message + "]");
+      adh((cg*) ((int) self + 4)).onError(ex);
+    }
+  }
+  internal static unsafe void acg(VCSessionListener* self)
+  {
+    object[] arg = new object[0];
+    util_cli.Logger.getInstance().debug("VCSessionListener::onLogin()", arg);
+    try {
+      adh((cg*) ((int) self + 4)).onLogin();
+    } catch (Exception error) {
+      object[] _messageArgs = new object[] { error.Message };
+      util_cli.Logger.getInstance().error("Error in onLogin() [{0}]", _messageArgs);
+      vc_cli.SessionException ex = new vc_cli.SessionException(vc_cli.SessionException.SessionError.INTERNAL_ERROR, vc_cli.SessionException.SessionDetailError.CONTACT_ERROR_UNKNOWN, "Error in onLogin() [" + error.Message + "]");
+      adh((cg*) ((int) self + 4)).onError(ex);
+    }
+  }
+  internal static unsafe void ach(VCSessionListener* self, char* message)
+  {
+    object[] arg = new object[0];
+    util_cli.Logger.getInstance().debug("VCSessionListener::onLogout()", arg);
+    // The logout message is copied before the try block, so a bad pointer here is not reported
+    // through onError.
+    string message_cli = new String(message);
+    try {
+      adh((cg*) ((int) self + 4)).onLogout(message_cli);
+    } catch (Exception error) {
+      object[] _messageArgs = new object[] { error.Message };
+      util_cli.Logger.getInstance().error("Error in onLogout() [{0}]", _messageArgs);
+      vc_cli.SessionException ex = new vc_cli.SessionException(vc_cli.SessionException.SessionError.INTERNAL_ERROR, vc_cli.SessionException.SessionDetailError.CONTACT_ERROR_UNKNOWN, "Error in onLogout() [" + error.Message + "]");
+      adh((cg*) ((int) self + 4)).onError(ex);
+    }
+  }
+  internal static unsafe void aco(SessionGetUserNameCallback* self, char* userName)
+  {
+    object[] arg = new object[0];
+    util_cli.Logger.getInstance().debug("SessionGetUserNameCallback::onGetUserNameSuccess()", arg);
+    string userName_cli = new String(userName);
+    // There is no try block or null check: an unset target gives a NullReferenceException, and
+    // callback exceptions pass on to the caller.
+    adn((ci*) ((int) self + 4)).onGetUserNameSuccess(userName_cli);
+  }
+  internal static unsafe void acr(SessionUploadLogFileCallback* self)
+  {
+    object[] arg = new object[0];
+    util_cli.Logger.getInstance().debug("SessionUploadLogFileCallback::onCanceled()", arg);
+    // Unlike the LogUploadClientCallback path, the target is not checked for null before these
+    // upload events are forwarded.
+    adq((co*) ((int) self + 4)).onCanceled();
+  }
+  internal static unsafe void act(SessionUploadLogFileCallback* self)
+  {
+    object[] arg = new object[0];
+    util_cli.Logger.getInstance().debug("SessionUploadLogFileCallback::onFinished()", arg);
+    adq((co*) ((int) self + 4)).onFinished();
+  }
+  internal static unsafe void acu(SessionUploadLogFileCallback* self, int progress, int total)
+  {
+    object[] arg = new object[0];
+    util_cli.Logger.getInstance().debug("SessionUploadLogFileCallback::onProgress()", arg);
+    adq((co*) ((int) self + 4)).onProgress(progress, total);
+  }
+  internal static unsafe std.cn* adc(std.cn* self, char* _Ptr)
+  {
+    char* end;
+    uint length;
+    // An empty string skips the scan. Otherwise the loop walks 2-byte units up to the terminating
+    // zero, and the byte distance is halved to get a character count, so "abc" spans 6 bytes and
+    // gives a length of 3.
+    if (*((ushort*) _Ptr) == 0)
+      {
+      length = 0;
+    }
+    else
+      {
+      for (end = _Ptr; *((short*) end) != 0; end = (char*) ((int) end + 2))
+        {
+      }
+      // The pointers are compared as 32-bit ints, which assumes addresses fit in an int, as in a
+      // 32-bit process.
+      length = (uint) ((unchecked((int) end) - unchecked((int) _Ptr)) >> 1);
+    }
+    return adz(self, _Ptr, length);
+  }
+  internal static unsafe uint ade(std.cn* self)
+  {
+    // The size is read from byte offset 16 of the native string object, which ties this code to
+    // that container's memory layout.
+    return (uint) (*((int*) ((int) self + 16)));
+  }
+  [System.Diagnostics.DebuggerStepThrough()]
+  [System.Security.SecuritySafeCritical()]
+  internal static unsafe cg* adf(cg* self)
+  {
+    // The session listener handle starts with a null target; abv sets the target before events are
+    // dispatched.
+    IntPtr handle = GCHandle.ToIntPtr(GCHandle.Alloc(null));
+    *((int*) self) = handle.ToInt32();
+    return self;
+  }
+  [System.Diagnostics.DebuggerStepThrough()]
+  [System.Security.SecurityCritical()]
+  internal static unsafe void adg(cg* self)
+  {
+    System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
+    GCHandle handle = GCHandle.FromIntPtr(handlePointer);
+    handle.Free();
+    *((int*) self) = 0;
+  }
+  [System.Security.SecuritySafeCritical()]
+  internal static unsafe vc_cli.SessionListener adh(cg* self)
+  {
+    System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
+    GCHandle handle = GCHandle.FromIntPtr(handlePointer);
+    return (vc_cli.SessionListener) handle.Target;
+  }
+  [System.Diagnostics.DebuggerStepThrough()]
+  [System.Security.SecuritySafeCritical()]
+  internal static unsafe ch* adi(ch* self)
+  {
+    IntPtr handle = GCHandle.ToIntPtr(GCHandle.Alloc(null));
+    *((int*) self) = handle.ToInt32();
+    return self;
+  }
+  [System.Diagnostics.DebuggerStepThrough()]
+  [System.Security.SecurityCritical()]
+  internal static unsafe void adj(ch* self)
+  {
+    System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
+    GCHandle handle = GCHandle.FromIntPtr(handlePointer);
+    handle.Free();
+    *((int*) self) = 0;
+  }
+  [System.Security.SecuritySafeCritical()]
+  internal static unsafe vc_cli.Session.ContactRequestCallback adk(ch* self)
+  {
+    System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
+    GCHandle handle = GCHandle.FromIntPtr(handlePointer);
+    return (vc_cli.Session.ContactRequestCallback) handle.Target;
+  }
+  [System.Diagnostics.DebuggerStepThrough()]
+  [System.Security.SecuritySafeCritical()]
+  internal static unsafe ci* adl(ci* self)
+  {
+    IntPtr handle = GCHandle.ToIntPtr(GCHandle.Alloc(null));
+    *((int*) self) = handle.ToInt32();
+    return self;
+  }
+}

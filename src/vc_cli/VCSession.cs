@@ -1,0 +1,319 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+
+namespace vc_cli
+{
+    public partial class Session : IDisposable
+    {
+
+        /// <summary>
+        /// No explicit values: Idle is 0 through Closed at 4, and the order fixes each value.
+        /// </summary>
+        public enum State 
+	    {
+		    Idle, /*!< IDLE state which is default state. */
+		    LoggingIn, /*!< LOGGING_IN state. */
+		    LoggingOut, /*!< LOGGING_OUT state. */
+		    Online, /*!< ONLINE state which means login had been already completed. */
+		    Closed /*!< CLOSED state. */
+	    };
+
+        /// <summary>
+        /// Explicit values, so the declaration order does not matter.
+        /// </summary>
+        public enum PresenceStateType
+        {
+            OFFLINE = 2, /*!< Target status is offline. */     
+            AVAILABLE = 0, /*!< Target status is available. */
+            CHAT = 1, /*!< Target status is chat. */
+        }
+
+        public class ConfigureEntity
+        {
+            public String key;
+            public String value;
+            public ConfigureEntity(String key, String value)
+            {
+                this.key = key;
+                this.value = value;
+            }
+        }
+
+        public interface UploadLogFileCallback
+        {
+            void onFinished(); /*!< Upload logging is finished. */
+            void onProgress(int progress, int total); /*!< Chunk file of a log is uploaded. */
+            void onCanceled(); /*!< Upload logging is cancelled. */
+            void onError(SessionException sessionException); /*!< Upload logging failed. */
+        }
+
+        public interface GetUserNameCallback
+        {
+            void onGetUserNameSuccess(string userName);
+        }
+
+        public interface ContactRequestCallback
+        {
+            void onContactRequestSuccess(Contact contact);
+            void onContactRequestFail(SessionException sessionException);
+        }
+
+        /// <summary>
+        /// Logging is wrapped in a catch-all so that a failure inside the logger cannot raise a
+        /// further exception from the handler.
+        /// </summary>
+        private static void OnUnhandledException(Object sender, UnhandledExceptionEventArgs e)
+        {
+            try
+            {
+                string errorLog = "OnCurrentDomainUnhandledException: " + e.ExceptionObject.ToString() + "\n";
+                // Environment.StackTrace is the stack of this handler, not the stack of the
+                // original throw; the exception's own trace is already in ToString.
+                errorLog += Environment.StackTrace.ToString();
+                util_cli.Logger.getInstance().error("{0}", new Object[] { errorLog });
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        private static void OnThreadException(Object sender, System.Threading.ThreadExceptionEventArgs e)
+        {
+
+            try
+            {
+                string errorLog = "OnThreadException: " + e.Exception.ToString() + "\n";
+                errorLog += Environment.StackTrace.ToString();
+                util_cli.Logger.getInstance().error("{0}", new Object[] { errorLog });
+            }
+            catch (Exception)
+            {
+                
+            }
+        }
+
+
+        public unsafe string getCid()
+        {
+            util_cli.Logger.getInstance().debug("Session::getCid()", new Object[] { });
+            return new string(Module1.Session_getCid(this.m_vcSession));
+        }
+
+        //Static instance
+        private static Session instance = null;
+
+        //Callback objects to be allocated
+        private unsafe SessionContactRequestCallback* m_sessionContactRequestCallback;
+        /// <summary>
+        /// Native callback objects held as raw pointers for the session.
+        /// </summary>
+        private unsafe SessionGetUserNameCallback* m_sessionGetUserNameCallback;
+        private unsafe SessionUploadLogFileCallback* m_sessionUploadLogFileCallback;
+
+        /// <summary>
+        /// Each map keeps a managed listener paired with its link, which owns the native listener.
+        /// </summary>
+        private Dictionary<SessionListener, SessionListenerLink> m_sessionListenerLinkMap;
+        private Dictionary<ContactChangedListener, ContactChangedListenerLink> m_contactChangedListenerLinkMap;
+        private Dictionary<MessageHandler, MessageHandlerLink> m_messageHandlerLinkMap;
+
+        internal unsafe vc.Session* m_vcSession;
+        internal unsafe vc.StaticAnalysisGenericClient* m_vcStaticAnalysisGenericClient;
+	    internal unsafe vc.QuestionnaireClient* m_vcQuestionnaireClient;
+        internal StaticAnalysisGenericClient m_StaticAnalysisGenericClientInstance;
+        internal QuestionnaireClient m_QuestionnaireClientInstance;
+    
+
+        private void _Dispose()
+        {
+            this.releaseNative();
+        }
+
+        /// <summary>
+        /// Both the dispose and the finalizer paths call releaseNative.
+        /// </summary>
+        protected virtual void Dispose(bool vcppDisposing)
+        {
+            if (vcppDisposing)
+            {
+                this._Dispose();
+                return;
+            }
+            this.releaseNative();
+        }
+
+        public void Dispose()
+        {
+            this.Dispose(true);
+            System.GC.SuppressFinalize(this);
+        }
+    }
+
+    internal class SessionListenerLink : IDisposable
+    {
+        public unsafe VCSessionListener* m_VCSessionListener;
+
+        public unsafe SessionListenerLink()
+        {
+            this.m_VCSessionListener = null;
+        }
+
+        private void _Dispose()
+        {
+            this.deleteLink();
+        }
+
+        /// <summary>
+        /// Destructs the native listener and then frees its memory. The pointer is set to null
+        /// afterward, so a second call does nothing.
+        /// </summary>
+        private unsafe void deleteLink()
+        {
+            VCSessionListener* pv = this.m_VCSessionListener;
+            if (null != pv)
+            {
+                Module1.VCSessionListener_destruct(pv);
+                Module1.delete((void*)pv);
+                this.m_VCSessionListener = null;
+            }
+        }
+
+        protected virtual void Dispose(bool vcppDisposing)
+        {
+            if (vcppDisposing)
+            {
+                this._Dispose();
+                return;
+            }
+            this.deleteLink();
+        }
+
+        public void Dispose()
+        {
+            this.Dispose(true);
+            System.GC.SuppressFinalize(this);
+        }
+    }
+
+    internal class ContactChangedListenerLink : IDisposable
+    {
+        public unsafe VCContactChangedListener* m_VCContactChangedListener;
+
+        public unsafe ContactChangedListenerLink()
+        {
+            this.m_VCContactChangedListener = null;
+        }
+
+        private void _Dispose()
+        {
+            this.deleteLink();
+        }
+
+        /// <summary>
+        /// Destructs, frees, then clears the pointer, so repeated disposal does nothing.
+        /// </summary>
+        private unsafe void deleteLink()
+        {
+            VCContactChangedListener* pv = this.m_VCContactChangedListener;
+            if (null != pv)
+            {
+                Module1.VCContactChangedListener_destruct(pv);
+                Module1.delete((void*)pv);
+                this.m_VCContactChangedListener = null;
+            }
+        }
+
+        protected virtual void Dispose(bool vcppDisposing)
+        {
+            if (vcppDisposing)
+            {
+                this._Dispose();
+                return;
+            }
+            this.deleteLink();
+        }
+
+        public void Dispose()
+        {
+            this.Dispose(true);
+            System.GC.SuppressFinalize(this);
+        }
+    }
+
+    internal class MessageHandlerLink : IDisposable
+    {
+        public unsafe LocalMessageHandler* m_VCMessageHandler;
+
+        public unsafe MessageHandlerLink()
+        {
+            this.m_VCMessageHandler = null;
+        }
+
+        private void _Dispose()
+        {
+            this.deleteLink();
+        }
+
+        /// <summary>
+        /// Destructs, frees, then clears the pointer, so repeated disposal does nothing.
+        /// </summary>
+        private unsafe void deleteLink()
+        {
+            LocalMessageHandler* pv = this.m_VCMessageHandler;
+            if (null != pv)
+            {
+                Module1.LocalMessageHandler_destruct(pv);
+                Module1.delete((void*)pv);
+                this.m_VCMessageHandler = null;
+            }
+        }
+
+        protected virtual void Dispose(bool vcppDisposing)
+        {
+            if (vcppDisposing)
+            {
+                this._Dispose();
+                return;
+            }
+            this.deleteLink();
+        }
+
+        public void Dispose()
+        {
+            this.Dispose(true);
+            System.GC.SuppressFinalize(this);
+        }
+    }
+
+    /// <summary>
+    /// Holds the protocol and body set through the setters. m_strVer is never assigned here.
+    /// </summary>
+    class LocalMessage : Message
+    {
+        private string m_strVer;
+        private string m_strProtocol;
+        private JSONObject m_jsonObject;
+
+        public void SetProtocol(string protocol)
+        {
+            this.m_strProtocol = protocol;
+        }
+
+        public void SetBody(JSONObject json)
+        {
+            // Stores the reference only; this message does not dispose the JSONObject.
+            this.m_jsonObject = json;
+        }
+
+        public virtual string getProtocol()
+        {
+            return this.m_strProtocol;
+        }
+
+        public virtual JSONObject getBody()
+        {
+            return this.m_jsonObject;
+        }
+    }
+}
