@@ -1,8 +1,33 @@
 using System.Runtime.InteropServices;
 
 internal partial class Module1 {
+    // Encoded begin and end of each exit list and its capacity in 4-byte units; a begin of null
+    // means the list is not allocated yet. Entries are typed void*, since Mono cannot load a
+    // pointer to a function pointer type.
+    internal static unsafe void** __onexitbegin_m;
+    internal static unsafe void** __onexitend_m;
+    internal static System.UInt32 __exit_list_size_m;
+    internal static unsafe void** __onexitbegin_app_domain;
+    internal static unsafe void** __onexitend_app_domain;
+    internal static System.UInt32 __exit_list_size_app_domain;
+
+    private static readonly object exitLock = new object();
+
+    internal static bool AcquireExitLock() {
+        System.Threading.Monitor.Enter(exitLock);
+        return true;
+    }
+
+    internal static void ReleaseExitLock() {
+        System.Threading.Monitor.Exit(exitLock);
+    }
+
+    internal static unsafe bool ShouldInitializeExitList(void** __onexitbegin) {
+        return __onexitbegin == null;
+    }
+
     [System.Security.SecurityCritical]
-    internal static unsafe System.Int32 _atexit_helper(delegate*<void> func, System.UInt32* __pexit_list_size, delegate*<void>** __ponexitend_e, delegate*<void>** __ponexitbegin_e) {
+    internal static unsafe System.Int32 _atexit_helper(delegate*<void> func, System.UInt32* __pexit_list_size, void*** __ponexitend_e, void*** __ponexitbegin_e) {
         if (func == null)
         {
             return -1;
@@ -18,8 +43,8 @@ internal partial class Module1 {
                 {
                     // The stored begin and end pointers are encoded, so both must be decoded
                     // before use and encoded again before being written back.
-                    delegate*<void>* begin = (delegate*<void>*)DecodePointer(*__ponexitbegin_e);
-                    delegate*<void>* end = (delegate*<void>*)DecodePointer(*__ponexitend_e);
+                    void** begin = (void**)DecodePointer(*__ponexitbegin_e);
+                    void** end = (void**)DecodePointer(*__ponexitend_e);
                     System.Int32 usedBytes = (System.Int32)((System.Byte*)end - (System.Byte*)begin);
                     // Entries are 4 bytes wide, so usedBytes >> 2 is the number of used slots.
                     // Growth happens once the used count reaches the capacity minus one.
@@ -43,8 +68,8 @@ internal partial class Module1 {
                             System.IntPtr grown = Marshal.ReAllocHGlobal(new System.IntPtr(begin), new System.IntPtr((System.Int32)(currentBytes + growBytes)));
                             // end is rebuilt from the byte offset, because the reallocated block
                             // may have moved.
-                            end = (delegate*<void>*)((System.Byte*)grown.ToPointer() + usedBytes);
-                            begin = (delegate*<void>*)grown.ToPointer();
+                            end = (void**)((System.Byte*)grown.ToPointer() + usedBytes);
+                            begin = (void**)grown.ToPointer();
                             System.UInt32 count = *__pexit_list_size;
                             System.UInt32 increment;
                             // Adds one entry for every 4 bytes added above: min(count, 512), which
@@ -66,16 +91,16 @@ internal partial class Module1 {
                             System.IntPtr grown = Marshal.ReAllocHGlobal(new System.IntPtr(begin), new System.IntPtr((System.Int32)(*__pexit_list_size * 4 + 8)));
                             // Here end is still an old pointer, so its offset from the old begin
                             // is computed before begin is replaced.
-                            end = (delegate*<void>*)((System.Byte*)grown.ToPointer() + ((System.Byte*)end - (System.Byte*)begin));
-                            begin = (delegate*<void>*)grown.ToPointer();
+                            end = (void**)((System.Byte*)grown.ToPointer() + ((System.Byte*)end - (System.Byte*)begin));
+                            begin = (void**)grown.ToPointer();
                             *__pexit_list_size = *__pexit_list_size + 4;
                         }
                     }
                     *end = func;
                     end = end + 1;
                     registered = func;
-                    *__ponexitbegin_e = (delegate*<void>*)EncodePointer(begin);
-                    *__ponexitend_e = (delegate*<void>*)EncodePointer(end);
+                    *__ponexitbegin_e = (void**)EncodePointer(begin);
+                    *__ponexitend_e = (void**)EncodePointer(end);
                 }
                 catch (System.OutOfMemoryException)
                 {
@@ -101,12 +126,12 @@ internal partial class Module1 {
         // Returns 1 only when this call allocated the list; it returns 0 when no initialization
         // was needed.
         System.Int32 result = 0;
-        if (ShouldInitializeExitList())
+        if (ShouldInitializeExitList(__onexitbegin_m))
         {
             // 128 bytes holds 32 four-byte entries, which matches the size set below. Begin and
             // end start equal, so the list starts empty.
             System.IntPtr block = Marshal.AllocHGlobal(128);
-            __onexitbegin_m = (delegate*<void>*)EncodePointer(block.ToPointer());
+            __onexitbegin_m = (void**)EncodePointer(block.ToPointer());
             __onexitend_m = __onexitbegin_m;
             __exit_list_size_m = 32u;
             result = 1;
@@ -118,10 +143,10 @@ internal partial class Module1 {
     [System.Security.SecurityCritical]
     internal static unsafe System.Int32 _initatexit_app_domain() {
         // Unlike _initatexit_m, this always returns 1, whether or not it allocated.
-        if (ShouldInitializeExitList())
+        if (ShouldInitializeExitList(__onexitbegin_app_domain))
         {
             System.IntPtr block = Marshal.AllocHGlobal(128);
-            __onexitbegin_app_domain = (delegate*<void>*)EncodePointer(block.ToPointer());
+            __onexitbegin_app_domain = (void**)EncodePointer(block.ToPointer());
             __onexitend_app_domain = __onexitbegin_app_domain;
             __exit_list_size_app_domain = 32u;
         }
@@ -144,5 +169,11 @@ internal partial class Module1 {
         System.RuntimeMethodHandle methodHandle = moduleHandle.ResolveMethodHandle((System.Int32)methodToken);
         System.IntPtr functionPointer = methodHandle.GetFunctionPointer();
         return (delegate*<void*>)functionPointer.ToPointer();
+    }
+}
+
+namespace CrtImplementationDetails {
+    // Anchors this module, so GetThisModuleHandle can find it.
+    internal class ThisModule {
     }
 }

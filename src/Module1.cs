@@ -42,8 +42,7 @@ internal partial class Module1
   [System.Security.SecurityCritical()]
   internal static unsafe ax* zj(ax* self, vc_cli.ConferenceListener target)
   {
-    // The first 4 bytes of the holder store a GCHandle as a 32-bit int; this cast assumes a 32-bit
-    // process, where IntPtr fits in an int.
+    // The first 4 bytes of the holder store a GCHandle as a 32-bit int.
     System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
     GCHandle handle = GCHandle.FromIntPtr(handlePointer);
     // Replacing Target keeps the same handle slot, so native code that stored this holder sees the
@@ -81,12 +80,12 @@ internal partial class Module1
     try {
       // The managed listener holder sits 4 bytes past the start of the native object, so the
       // holder's address is self plus 4.
-      aan((ax*) ((int) self + 4)).onConferenceActive(isPrivate, confId_cli);
+      aan((ax*) ((byte*) self + 4)).onConferenceActive(isPrivate, confId_cli);
     } catch (Exception error) {
       object[] _messageArgs = new object[] { error.Message };
       util_cli.Logger.getInstance().error("Error in onConferenceActive() [{0}]", _messageArgs);
       vc_cli.ConferenceException ex = new vc_cli.ConferenceException(vc_cli.ConferenceException.ConferenceError.INTERNAL_ERROR, vc_cli.ConferenceException.ConferenceDetailError.CONFERENCE_ERROR_UNKNOWN, "Error in onConferenceActive() [" + error.Message + "]");
-      aan((ax*) ((int) self + 4)).onConferenceError(ex);
+      aan((ax*) ((byte*) self + 4)).onConferenceError(ex);
     }
   }
   internal static unsafe void zq(VCConferenceListener* self)
@@ -96,12 +95,12 @@ internal partial class Module1
     try {
       // Same catch-and-report rule as onConferenceActive: a listener failure becomes an
       // onConferenceError call on the same listener.
-      aan((ax*) ((int) self + 4)).onConferenceEnded();
+      aan((ax*) ((byte*) self + 4)).onConferenceEnded();
     } catch (Exception error) {
       object[] _messageArgs = new object[] { error.Message };
       util_cli.Logger.getInstance().error("Error in onConferenceEnded() [{0}]", _messageArgs);
       vc_cli.ConferenceException ex = new vc_cli.ConferenceException(vc_cli.ConferenceException.ConferenceError.INTERNAL_ERROR, vc_cli.ConferenceException.ConferenceDetailError.CONFERENCE_ERROR_UNKNOWN, "Error in onConferenceEnded() [" + error.Message + "]");
-      aan((ax*) ((int) self + 4)).onConferenceError(ex);
+      aan((ax*) ((byte*) self + 4)).onConferenceError(ex);
     }
   }
   internal static unsafe void zs(VCConferenceListener* self)
@@ -109,12 +108,12 @@ internal partial class Module1
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("VCConferenceListener::onInviteCancelled()", arg);
     try {
-      aan((ax*) ((int) self + 4)).onInviteCancelled();
+      aan((ax*) ((byte*) self + 4)).onInviteCancelled();
     } catch (Exception error) {
       object[] _messageArgs = new object[] { error.Message };
       util_cli.Logger.getInstance().error("Error in onInviteCancelled() [{0}]", _messageArgs);
       vc_cli.ConferenceException ex = new vc_cli.ConferenceException(vc_cli.ConferenceException.ConferenceError.INTERNAL_ERROR, vc_cli.ConferenceException.ConferenceDetailError.CONFERENCE_ERROR_UNKNOWN, "Error in onInviteCancelled() [" + error.Message + "]");
-      aan((ax*) ((int) self + 4)).onConferenceError(ex);
+      aan((ax*) ((byte*) self + 4)).onConferenceError(ex);
     }
   }
   internal static unsafe void zt(VCConferenceListener* self)
@@ -122,12 +121,12 @@ internal partial class Module1
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("VCConferenceListener::onInviteTrying()", arg);
     try {
-      aan((ax*) ((int) self + 4)).onInviteTrying();
+      aan((ax*) ((byte*) self + 4)).onInviteTrying();
     } catch (Exception error) {
       object[] _messageArgs = new object[] { error.Message };
       util_cli.Logger.getInstance().error("Error in onInviteTrying() [{0}]", _messageArgs);
       vc_cli.ConferenceException ex = new vc_cli.ConferenceException(vc_cli.ConferenceException.ConferenceError.INTERNAL_ERROR, vc_cli.ConferenceException.ConferenceDetailError.CONFERENCE_ERROR_UNKNOWN, "Error in onInviteTrying() [" + error.Message + "]");
-      aan((ax*) ((int) self + 4)).onConferenceError(ex);
+      aan((ax*) ((byte*) self + 4)).onConferenceError(ex);
     }
   }
   internal static unsafe void zu(VCConferenceListener* self)
@@ -135,12 +134,12 @@ internal partial class Module1
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("VCConferenceListener::onInviting()", arg);
     try {
-      aan((ax*) ((int) self + 4)).onInviting();
+      aan((ax*) ((byte*) self + 4)).onInviting();
     } catch (Exception error) {
       object[] _messageArgs = new object[] { error.Message };
       util_cli.Logger.getInstance().error("Error in onInviting() [{0}]", _messageArgs);
       vc_cli.ConferenceException ex = new vc_cli.ConferenceException(vc_cli.ConferenceException.ConferenceError.INTERNAL_ERROR, vc_cli.ConferenceException.ConferenceDetailError.CONFERENCE_ERROR_UNKNOWN, "Error in onInviting() [" + error.Message + "]");
-      aan((ax*) ((int) self + 4)).onConferenceError(ex);
+      aan((ax*) ((byte*) self + 4)).onConferenceError(ex);
     }
   }
   internal static unsafe void zv(VCConferenceListener* self, char* confId)
@@ -149,12 +148,12 @@ internal partial class Module1
     util_cli.Logger.getInstance().debug("VCConferenceListener::onJoinAccepted()", arg);
     string confId_cli = new String(confId);
     try {
-      aan((ax*) ((int) self + 4)).onJoinAccepted(confId_cli);
+      aan((ax*) ((byte*) self + 4)).onJoinAccepted(confId_cli);
     } catch (Exception error) {
       object[] _messageArgs = new object[] { error.Message };
       util_cli.Logger.getInstance().error("Error in onJoinAccepted() [{0}]", _messageArgs);
       vc_cli.ConferenceException ex = new vc_cli.ConferenceException(vc_cli.ConferenceException.ConferenceError.INTERNAL_ERROR, vc_cli.ConferenceException.ConferenceDetailError.CONFERENCE_ERROR_UNKNOWN, "Error in onJoinAccepted() [" + error.Message + "]");
-      aan((ax*) ((int) self + 4)).onConferenceError(ex);
+      aan((ax*) ((byte*) self + 4)).onConferenceError(ex);
     }
   }
   internal static unsafe void zw(VCConferenceListener* self)
@@ -162,12 +161,12 @@ internal partial class Module1
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("VCConferenceListener::onLeaving()", arg);
     try {
-      aan((ax*) ((int) self + 4)).onLeaving();
+      aan((ax*) ((byte*) self + 4)).onLeaving();
     } catch (Exception error) {
       object[] _messageArgs = new object[] { error.Message };
       util_cli.Logger.getInstance().error("Error in onLeaving() [{0}]", _messageArgs);
       vc_cli.ConferenceException ex = new vc_cli.ConferenceException(vc_cli.ConferenceException.ConferenceError.INTERNAL_ERROR, vc_cli.ConferenceException.ConferenceDetailError.CONFERENCE_ERROR_UNKNOWN, "Error in onLeaving() [" + error.Message + "]");
-      aan((ax*) ((int) self + 4)).onConferenceError(ex);
+      aan((ax*) ((byte*) self + 4)).onConferenceError(ex);
     }
   }
   internal static unsafe void zz(VCConferenceListener* self)
@@ -175,12 +174,12 @@ internal partial class Module1
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("VCConferenceListener::onRoomCreated()", arg);
     try {
-      aan((ax*) ((int) self + 4)).onRoomCreated();
+      aan((ax*) ((byte*) self + 4)).onRoomCreated();
     } catch (Exception error) {
       object[] _messageArgs = new object[] { error.Message };
       util_cli.Logger.getInstance().error("Error in onRoomCreated() [{0}]", _messageArgs);
       vc_cli.ConferenceException ex = new vc_cli.ConferenceException(vc_cli.ConferenceException.ConferenceError.INTERNAL_ERROR, vc_cli.ConferenceException.ConferenceDetailError.CONFERENCE_ERROR_UNKNOWN, "Error in onRoomCreated() [" + error.Message + "]");
-      aan((ax*) ((int) self + 4)).onConferenceError(ex);
+      aan((ax*) ((byte*) self + 4)).onConferenceError(ex);
     }
   }
   internal static unsafe void aaa(VCConferenceListener* self, [MarshalAs(UnmanagedType.U1)] bool isAdding)
@@ -191,12 +190,12 @@ internal partial class Module1
     arg[0] = isAdding;
     util_cli.Logger.getInstance().debug("VCConferenceListener::onShare({0})", arg);
     try {
-      aan((ax*) ((int) self + 4)).onShare(isAdding);
+      aan((ax*) ((byte*) self + 4)).onShare(isAdding);
     } catch (Exception error) {
       object[] _messageArgs = new object[] { error.Message };
       util_cli.Logger.getInstance().error("Error in onShare() [{0}]", _messageArgs);
       vc_cli.ConferenceException ex = new vc_cli.ConferenceException(vc_cli.ConferenceException.ConferenceError.INTERNAL_ERROR, vc_cli.ConferenceException.ConferenceDetailError.CONFERENCE_ERROR_UNKNOWN, "Error in onShare() [" + error.Message + "]");
-      aan((ax*) ((int) self + 4)).onConferenceError(ex);
+      aan((ax*) ((byte*) self + 4)).onConferenceError(ex);
     }
   }
   internal static unsafe void aab(VCConferenceListener* self, uint code, uint count)
@@ -207,12 +206,12 @@ internal partial class Module1
     arg[1] = count;
     util_cli.Logger.getInstance().debug("VCConferenceListener::onKeyNotice({0}, {1})", arg);
     try {
-      aan((ax*) ((int) self + 4)).onKeyNotice(code, count);
+      aan((ax*) ((byte*) self + 4)).onKeyNotice(code, count);
     } catch (Exception error) {
       object[] _messageArgs = new object[] { error.Message };
       util_cli.Logger.getInstance().error("Error in onKeyNotice() [{0}]", _messageArgs);
       vc_cli.ConferenceException ex = new vc_cli.ConferenceException(vc_cli.ConferenceException.ConferenceError.INTERNAL_ERROR, vc_cli.ConferenceException.ConferenceDetailError.CONFERENCE_ERROR_UNKNOWN, "Error in onKeyNotice() [" + error.Message + "]");
-      aan((ax*) ((int) self + 4)).onConferenceError(ex);
+      aan((ax*) ((byte*) self + 4)).onConferenceError(ex);
     }
   }
   internal static unsafe void aac(VCConferenceListener* self, char* cid, vc.Conference.MediaType media_type, uint buttonId, uint count)
@@ -229,12 +228,12 @@ internal partial class Module1
     arg[3] = count;
     util_cli.Logger.getInstance().debug("VCConferenceListener::onParticipantClicked({0}, {1}, {2}, {3})", arg);
     try {
-      aan((ax*) ((int) self + 4)).onParticipantClicked(cid_cli, (vc_cli.MediaType) media_type, (vc_cli.ButtonId) buttonId, count);
+      aan((ax*) ((byte*) self + 4)).onParticipantClicked(cid_cli, (vc_cli.MediaType) media_type, (vc_cli.ButtonId) buttonId, count);
     } catch (Exception error) {
       object[] _messageArgs = new object[] { error.Message };
       util_cli.Logger.getInstance().error("Error in onParticipantClicked() [{0}]", _messageArgs);
       vc_cli.ConferenceException ex = new vc_cli.ConferenceException(vc_cli.ConferenceException.ConferenceError.INTERNAL_ERROR, vc_cli.ConferenceException.ConferenceDetailError.CONFERENCE_ERROR_UNKNOWN, "Error in onParticipantClicked() [" + error.Message + "]");
-      aan((ax*) ((int) self + 4)).onConferenceError(ex);
+      aan((ax*) ((byte*) self + 4)).onConferenceError(ex);
     }
   }
   internal static unsafe void aaj(ConferenceShareStatusCallback* self, [MarshalAs(UnmanagedType.U1)] bool succeeded, HWND__* windowHandle)
@@ -245,14 +244,14 @@ internal partial class Module1
     IntPtr windowHandle_cli = new IntPtr((void*) windowHandle);
     // Unlike the listener events, share-status callbacks have no try block, so an exception from
     // the callback leaves this method.
-    aat((az*) ((int) self + 4)).onAddShare(succeeded, windowHandle_cli);
+    aat((az*) ((byte*) self + 4)).onAddShare(succeeded, windowHandle_cli);
   }
   internal static unsafe void aak(ConferenceShareStatusCallback* self, [MarshalAs(UnmanagedType.U1)] bool succeeded, HWND__* windowHandle)
   {
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("ConferenceShareStatusCallback::onRemoveShare()", arg);
     IntPtr windowHandle_cli = new IntPtr((void*) windowHandle);
-    aat((az*) ((int) self + 4)).onRemoveShare(succeeded, windowHandle_cli);
+    aat((az*) ((byte*) self + 4)).onRemoveShare(succeeded, windowHandle_cli);
   }
   [System.Diagnostics.DebuggerStepThrough()]
   [System.Security.SecuritySafeCritical()]
@@ -374,7 +373,7 @@ internal partial class Module1
     util_cli.Logger.getInstance().debug("LogUploadClientCallback::onCanceled()", arg);
     // The managed callback holder sits 4 bytes into the native object; it is typed as
     // LogUploadClientCallback here but is only used as a bx holder.
-    LogUploadClientCallback* request = (LogUploadClientCallback*) ((int) self + 4);
+    LogUploadClientCallback* request = (LogUploadClientCallback*) ((byte*) self + 4);
     // The null check lets upload events arrive before a callback is attached, or after it has been
     // cleared, without failing.
     if (abk((bx*) request) != null) {
@@ -385,7 +384,7 @@ internal partial class Module1
   {
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("LogUploadClientCallback::onFinished()", arg);
-    LogUploadClientCallback* request = (LogUploadClientCallback*) ((int) self + 4);
+    LogUploadClientCallback* request = (LogUploadClientCallback*) ((byte*) self + 4);
     if (abk((bx*) request) != null) {
       abl((bx*) request).onFinished();
     }
@@ -396,7 +395,7 @@ internal partial class Module1
     // only one fixed debug line.
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("LogUploadClientCallback::onProgress()", arg);
-    LogUploadClientCallback* request = (LogUploadClientCallback*) ((int) self + 4);
+    LogUploadClientCallback* request = (LogUploadClientCallback*) ((byte*) self + 4);
     if (abk((bx*) request) != null) {
       abl((bx*) request).onProgress(progress, total);
     }
@@ -461,7 +460,7 @@ internal partial class Module1
   {
     // The error code is read as an int at byte offset 520 of the exception object; this depends on
     // the native class layout staying the same.
-    return (vc.QuestionnaireClient.QuestionnaireError) *((int*) ((int) self + 520));
+    return (vc.QuestionnaireClient.QuestionnaireError) (*((int*) ((byte*) self + 520)));
   }
   internal static unsafe void* abp(SessionContactRequestCallback* self, uint flags)
   {
@@ -491,7 +490,7 @@ internal partial class Module1
   }
   internal static unsafe void* abs(LocalMessageHandler* self, uint flags)
   {
-    acw(self);
+    LocalMessageHandler_destruct(self);
     if ((int) flags % 2 != 0) {
       delete((void*) self);
     }
@@ -499,7 +498,7 @@ internal partial class Module1
   }
   internal static unsafe void* abt(VCSessionListener* self, uint flags)
   {
-    acd(self);
+    VCSessionListener_destruct(self);
     if ((int) flags % 2 != 0) {
       delete((void*) self);
     }
@@ -507,7 +506,7 @@ internal partial class Module1
   }
   internal static unsafe void* abu(VCContactChangedListener* self, uint flags)
   {
-    aav(self);
+    VCContactChangedListener_destruct(self);
     if ((int) flags % 2 != 0) {
       delete((void*) self);
     }
@@ -582,12 +581,12 @@ internal partial class Module1
     try {
       // Session listener holder at self plus 4. A listener failure is reported through onError as
       // INTERNAL_ERROR with CONTACT_ERROR_UNKNOWN.
-      adh((cg*) ((int) self + 4)).onAuthSuccess();
+      adh((cg*) ((byte*) self + 4)).onAuthSuccess();
     } catch (Exception error) {
       object[] _messageArgs = new object[] { error.Message };
       util_cli.Logger.getInstance().error("Error in onAuthSuccess() [{0}]", _messageArgs);
       vc_cli.SessionException ex = new vc_cli.SessionException(vc_cli.SessionException.SessionError.INTERNAL_ERROR, vc_cli.SessionException.SessionDetailError.CONTACT_ERROR_UNKNOWN, "Error in onAuthSuccess() [" + error.Message + "]");
-      adh((cg*) ((int) self + 4)).onError(ex);
+      adh((cg*) ((byte*) self + 4)).onError(ex);
     }
   }
   internal static unsafe void acg(VCSessionListener* self)
@@ -595,12 +594,12 @@ internal partial class Module1
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("VCSessionListener::onLogin()", arg);
     try {
-      adh((cg*) ((int) self + 4)).onLogin();
+      adh((cg*) ((byte*) self + 4)).onLogin();
     } catch (Exception error) {
       object[] _messageArgs = new object[] { error.Message };
       util_cli.Logger.getInstance().error("Error in onLogin() [{0}]", _messageArgs);
       vc_cli.SessionException ex = new vc_cli.SessionException(vc_cli.SessionException.SessionError.INTERNAL_ERROR, vc_cli.SessionException.SessionDetailError.CONTACT_ERROR_UNKNOWN, "Error in onLogin() [" + error.Message + "]");
-      adh((cg*) ((int) self + 4)).onError(ex);
+      adh((cg*) ((byte*) self + 4)).onError(ex);
     }
   }
   internal static unsafe void ach(VCSessionListener* self, char* message)
@@ -611,12 +610,12 @@ internal partial class Module1
     // through onError.
     string message_cli = new String(message);
     try {
-      adh((cg*) ((int) self + 4)).onLogout(message_cli);
+      adh((cg*) ((byte*) self + 4)).onLogout(message_cli);
     } catch (Exception error) {
       object[] _messageArgs = new object[] { error.Message };
       util_cli.Logger.getInstance().error("Error in onLogout() [{0}]", _messageArgs);
       vc_cli.SessionException ex = new vc_cli.SessionException(vc_cli.SessionException.SessionError.INTERNAL_ERROR, vc_cli.SessionException.SessionDetailError.CONTACT_ERROR_UNKNOWN, "Error in onLogout() [" + error.Message + "]");
-      adh((cg*) ((int) self + 4)).onError(ex);
+      adh((cg*) ((byte*) self + 4)).onError(ex);
     }
   }
   internal static unsafe void aco(SessionGetUserNameCallback* self, char* userName)
@@ -626,7 +625,7 @@ internal partial class Module1
     string userName_cli = new String(userName);
     // There is no try block or null check: an unset target gives a NullReferenceException, and
     // callback exceptions pass on to the caller.
-    adn((ci*) ((int) self + 4)).onGetUserNameSuccess(userName_cli);
+    adn((ci*) ((byte*) self + 4)).onGetUserNameSuccess(userName_cli);
   }
   internal static unsafe void acr(SessionUploadLogFileCallback* self)
   {
@@ -634,19 +633,19 @@ internal partial class Module1
     util_cli.Logger.getInstance().debug("SessionUploadLogFileCallback::onCanceled()", arg);
     // Unlike the LogUploadClientCallback path, the target is not checked for null before these
     // upload events are forwarded.
-    adq((co*) ((int) self + 4)).onCanceled();
+    adq((co*) ((byte*) self + 4)).onCanceled();
   }
   internal static unsafe void act(SessionUploadLogFileCallback* self)
   {
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("SessionUploadLogFileCallback::onFinished()", arg);
-    adq((co*) ((int) self + 4)).onFinished();
+    adq((co*) ((byte*) self + 4)).onFinished();
   }
   internal static unsafe void acu(SessionUploadLogFileCallback* self, int progress, int total)
   {
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("SessionUploadLogFileCallback::onProgress()", arg);
-    adq((co*) ((int) self + 4)).onProgress(progress, total);
+    adq((co*) ((byte*) self + 4)).onProgress(progress, total);
   }
   internal static unsafe std.cn* adc(std.cn* self, char* _Ptr)
   {
@@ -661,12 +660,10 @@ internal partial class Module1
     }
     else
       {
-      for (end = _Ptr; *((short*) end) != 0; end = (char*) ((int) end + 2))
+      for (end = _Ptr; *((short*) end) != 0; end = (char*) ((byte*) end + 2))
         {
       }
-      // The pointers are compared as 32-bit ints, which assumes addresses fit in an int, as in a
-      // 32-bit process.
-      length = (uint) ((unchecked((int) end) - unchecked((int) _Ptr)) >> 1);
+      length = (uint) (((byte*) end - (byte*) _Ptr) >> 1);
     }
     return adz(self, _Ptr, length);
   }
@@ -674,7 +671,7 @@ internal partial class Module1
   {
     // The size is read from byte offset 16 of the native string object, which ties this code to
     // that container's memory layout.
-    return (uint) (*((int*) ((int) self + 16)));
+    return (uint) (*((int*) ((byte*) self + 16)));
   }
   [System.Diagnostics.DebuggerStepThrough()]
   [System.Security.SecuritySafeCritical()]
@@ -734,4 +731,227 @@ internal partial class Module1
     *((int*) self) = handle.ToInt32();
     return self;
   }
+  [System.Diagnostics.DebuggerStepThrough()]
+  [System.Security.SecurityCritical()]
+  internal static unsafe void ci_free(ci* self)
+  {
+    System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
+    GCHandle handle = GCHandle.FromIntPtr(handlePointer);
+    handle.Free();
+    *((int*) self) = 0;
+  }
+  [System.Security.SecuritySafeCritical()]
+  internal static unsafe vc_cli.Session.GetUserNameCallback adn(ci* self)
+  {
+    System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
+    GCHandle handle = GCHandle.FromIntPtr(handlePointer);
+    return (vc_cli.Session.GetUserNameCallback) handle.Target;
+  }
+  [System.Diagnostics.DebuggerStepThrough()]
+  [System.Security.SecuritySafeCritical()]
+  internal static unsafe cj* cj_alloc(cj* self)
+  {
+    IntPtr handle = GCHandle.ToIntPtr(GCHandle.Alloc(null));
+    *((int*) self) = handle.ToInt32();
+    return self;
+  }
+  [System.Diagnostics.DebuggerStepThrough()]
+  [System.Security.SecurityCritical()]
+  internal static unsafe void cj_free(cj* self)
+  {
+    System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
+    GCHandle handle = GCHandle.FromIntPtr(handlePointer);
+    handle.Free();
+    *((int*) self) = 0;
+  }
+  [System.Diagnostics.DebuggerStepThrough()]
+  [System.Security.SecuritySafeCritical()]
+  internal static unsafe co* co_alloc(co* self)
+  {
+    IntPtr handle = GCHandle.ToIntPtr(GCHandle.Alloc(null));
+    *((int*) self) = handle.ToInt32();
+    return self;
+  }
+  [System.Diagnostics.DebuggerStepThrough()]
+  [System.Security.SecurityCritical()]
+  internal static unsafe void co_free(co* self)
+  {
+    System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
+    GCHandle handle = GCHandle.FromIntPtr(handlePointer);
+    handle.Free();
+    *((int*) self) = 0;
+  }
+  [System.Diagnostics.DebuggerStepThrough()]
+  [System.Security.SecurityCritical()]
+  internal static unsafe co* co_set(co* self, vc_cli.Session.UploadLogFileCallback target)
+  {
+    System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
+    GCHandle handle = GCHandle.FromIntPtr(handlePointer);
+    handle.Target = target;
+    return self;
+  }
+  [System.Security.SecuritySafeCritical()]
+  internal static unsafe vc_cli.Session.UploadLogFileCallback adq(co* self)
+  {
+    System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
+    GCHandle handle = GCHandle.FromIntPtr(handlePointer);
+    return (vc_cli.Session.UploadLogFileCallback) handle.Target;
+  }
+  internal static unsafe void LocalMessageHandler_onMessage(LocalMessageHandler* self, char* protocol, vc.JSONObject* body)
+  {
+    object[] arg = new object[0];
+    util_cli.Logger.getInstance().debug("LocalMessageHandler::onMessage()", arg);
+    // The message owns the body from here on; disposing the JSONObject frees it.
+    vc_cli.LocalMessage message = new vc_cli.LocalMessage();
+    message.SetProtocol(new String(protocol));
+    message.SetBody(new vc_cli.JSONObject(body));
+    if (abz((cj*) ((byte*) self + 4)) != null) {
+      aca((cj*) ((byte*) self + 4)).onMessage(message);
+    }
+  }
+  internal static unsafe VCConferenceListener* VCConferenceListener_new(vc_cli.ConferenceListener target)
+  {
+    VCConferenceListener* self = (VCConferenceListener*) @new(8);
+    zj(aal((ax*) ((byte*) self + 4)), target);
+    return self;
+  }
+  internal static unsafe ConferenceGetAttendeeListCallback* ConferenceGetAttendeeListCallback_new()
+  {
+    ConferenceGetAttendeeListCallback* self = (ConferenceGetAttendeeListCallback*) @new(8);
+    aao((ay*) ((byte*) self + 4));
+    return self;
+  }
+  internal static unsafe ConferenceShareStatusCallback* ConferenceShareStatusCallback_new()
+  {
+    ConferenceShareStatusCallback* self = (ConferenceShareStatusCallback*) @new(8);
+    aar((az*) ((byte*) self + 4));
+    return self;
+  }
+  internal static unsafe VCContactChangedListener* VCContactChangedListener_new(vc_cli.ContactChangedListener target)
+  {
+    VCContactChangedListener* self = (VCContactChangedListener*) @new(8);
+    acb(aay((bl*) ((byte*) self + 4)), target);
+    return self;
+  }
+  internal static unsafe LogUploadClientCallback* LogUploadClientCallback_new()
+  {
+    LogUploadClientCallback* self = (LogUploadClientCallback*) @new(8);
+    abh((bx*) ((byte*) self + 4));
+    return self;
+  }
+  internal static unsafe VCSessionListener* VCSessionListener_new(vc_cli.SessionListener target)
+  {
+    VCSessionListener* self = (VCSessionListener*) @new(8);
+    abv(adf((cg*) ((byte*) self + 4)), target);
+    return self;
+  }
+  internal static unsafe SessionContactRequestCallback* SessionContactRequestCallback_new()
+  {
+    SessionContactRequestCallback* self = (SessionContactRequestCallback*) @new(8);
+    adi((ch*) ((byte*) self + 4));
+    return self;
+  }
+  internal static unsafe SessionGetUserNameCallback* SessionGetUserNameCallback_new()
+  {
+    SessionGetUserNameCallback* self = (SessionGetUserNameCallback*) @new(8);
+    adl((ci*) ((byte*) self + 4));
+    return self;
+  }
+  internal static unsafe LocalMessageHandler* LocalMessageHandler_new(vc_cli.MessageHandler target)
+  {
+    LocalMessageHandler* self = (LocalMessageHandler*) @new(8);
+    aby(cj_alloc((cj*) ((byte*) self + 4)), target);
+    return self;
+  }
+  internal static unsafe SessionUploadLogFileCallback* SessionUploadLogFileCallback_new()
+  {
+    SessionUploadLogFileCallback* self = (SessionUploadLogFileCallback*) @new(8);
+    co_alloc((co*) ((byte*) self + 4));
+    return self;
+  }
+  internal static unsafe void aae(ConferenceGetAttendeeListCallback* self)
+  {
+    aap((ay*) ((byte*) self + 4));
+  }
+  internal static unsafe void aai(ConferenceShareStatusCallback* self)
+  {
+    aas((az*) ((byte*) self + 4));
+  }
+  internal static unsafe void zn(VCConferenceListener* self)
+  {
+    aam((ax*) ((byte*) self + 4));
+  }
+  internal static unsafe void abc(LogUploadClientCallback* self)
+  {
+    abi((bx*) ((byte*) self + 4));
+  }
+  internal static unsafe void acj(SessionContactRequestCallback* self)
+  {
+    adj((ch*) ((byte*) self + 4));
+  }
+  internal static unsafe void acn(SessionGetUserNameCallback* self)
+  {
+    ci_free((ci*) ((byte*) self + 4));
+  }
+  internal static unsafe void acq(SessionUploadLogFileCallback* self)
+  {
+    co_free((co*) ((byte*) self + 4));
+  }
+  internal static unsafe void LocalMessageHandler_destruct(LocalMessageHandler* self)
+  {
+    cj_free((cj*) ((byte*) self + 4));
+  }
+  internal static unsafe void VCSessionListener_destruct(VCSessionListener* self)
+  {
+    adg((cg*) ((byte*) self + 4));
+  }
+  internal static unsafe void VCContactChangedListener_destruct(VCContactChangedListener* self)
+  {
+    aaz((bl*) ((byte*) self + 4));
+  }
 }
+
+// The wrapper's native listener and callback classes: a slot at 0 and, 4 bytes in, the holder
+// of the managed target.
+[StructLayout(LayoutKind.Sequential, Size = 8)]
+internal struct VCConferenceListener { }
+[StructLayout(LayoutKind.Sequential, Size = 8)]
+internal struct ConferenceGetAttendeeListCallback { }
+[StructLayout(LayoutKind.Sequential, Size = 8)]
+internal struct ConferenceShareStatusCallback { }
+[StructLayout(LayoutKind.Sequential, Size = 8)]
+internal struct VCContactChangedListener { }
+[StructLayout(LayoutKind.Sequential, Size = 8)]
+internal struct LogUploadClientCallback { }
+[StructLayout(LayoutKind.Sequential, Size = 8)]
+internal struct VCSessionListener { }
+[StructLayout(LayoutKind.Sequential, Size = 8)]
+internal struct SessionContactRequestCallback { }
+[StructLayout(LayoutKind.Sequential, Size = 8)]
+internal struct SessionGetUserNameCallback { }
+[StructLayout(LayoutKind.Sequential, Size = 8)]
+internal struct LocalMessageHandler { }
+[StructLayout(LayoutKind.Sequential, Size = 8)]
+internal struct SessionUploadLogFileCallback { }
+
+// Holders: a GCHandle to the managed target, stored as an int.
+[StructLayout(LayoutKind.Sequential, Size = 4)]
+internal struct ax { }
+[StructLayout(LayoutKind.Sequential, Size = 4)]
+internal struct ay { }
+[StructLayout(LayoutKind.Sequential, Size = 4)]
+internal struct az { }
+[StructLayout(LayoutKind.Sequential, Size = 4)]
+internal struct bl { }
+[StructLayout(LayoutKind.Sequential, Size = 4)]
+internal struct bx { }
+[StructLayout(LayoutKind.Sequential, Size = 4)]
+internal struct cg { }
+[StructLayout(LayoutKind.Sequential, Size = 4)]
+internal struct ch { }
+[StructLayout(LayoutKind.Sequential, Size = 4)]
+internal struct ci { }
+[StructLayout(LayoutKind.Sequential, Size = 4)]
+internal struct cj { }
+[StructLayout(LayoutKind.Sequential, Size = 4)]
+internal struct co { }

@@ -19,6 +19,25 @@ namespace util_cli
             this.m_vcLogger = Module1.Logger_getNativeInstance();
         }
 
+        /// <summary>
+        /// Formats the message with formatMessage and hands the text to the native logger.
+        /// </summary>
+        public unsafe void debug(string format, object[] arg)
+        {
+            fixed (char* text = Module1.formatMessage(format, arg))
+            {
+                Module1.Logger_debug(this.m_vcLogger, text);
+            }
+        }
+
+        public unsafe void error(string format, object[] arg)
+        {
+            fixed (char* text = Module1.formatMessage(format, arg))
+            {
+                Module1.Logger_error(this.m_vcLogger, text);
+            }
+        }
+
         private void _Dispose()
         {
         }

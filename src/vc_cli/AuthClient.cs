@@ -10,6 +10,15 @@ namespace vc_cli
         /// </summary>
         internal unsafe vc.AuthClient* m_vcAuthClient;
 
+        public unsafe void releaseNative()
+        {
+            if (null != this.m_vcAuthClient)
+            {
+                Module1.AuthClient_delete(this.m_vcAuthClient);
+                this.m_vcAuthClient = null;
+            }
+        }
+
         private void _Dispose()
         {
             this.releaseNative();

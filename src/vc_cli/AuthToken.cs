@@ -4,6 +4,24 @@ namespace vc_cli
 {
     public partial class AuthToken : IDisposable
     {
+        internal unsafe AuthToken(vc.AuthToken* vcAuthToken, string clientId, string clientSecret, string cid, string password)
+        {
+            this.vcAuthToken = vcAuthToken;
+            this.clientId = clientId;
+            this.clientSecret = clientSecret;
+            this.cid = cid;
+            this.password = password;
+        }
+
+        public unsafe void releaseNative()
+        {
+            if (null != this.vcAuthToken)
+            {
+                Module1.AuthToken_delete(this.vcAuthToken);
+                this.vcAuthToken = null;
+            }
+        }
+
         internal string getClientId()
         {
             return this.clientId;

@@ -4,6 +4,22 @@ namespace vc_cli
 {
     public partial class JSONObject : IDisposable
     {
+        /// <summary>
+        /// Takes ownership of the native object; releaseNative deletes it.
+        /// </summary>
+        internal unsafe JSONObject(vc.JSONObject* vcJsonObject)
+        {
+            this.m_vcJsonObject = vcJsonObject;
+        }
+
+        public unsafe void releaseNative()
+        {
+            if (null != this.m_vcJsonObject)
+            {
+                Module1.JSONObject_delete(this.m_vcJsonObject);
+                this.m_vcJsonObject = null;
+            }
+        }
 
         private void _Dispose()
         {
@@ -30,12 +46,9 @@ namespace vc_cli
         {
             return Module1.JSONObject_getNumberOfDouble(this.m_vcJsonObject);
         }
-        /// <summary>
-        /// This calls the double counter, so it returns the same value as numDouble.
-        /// </summary>
         public unsafe int numBool()
         {
-            return Module1.JSONObject_getNumberOfDouble(this.m_vcJsonObject);
+            return Module1.JSONObject_getNumberOfBool(this.m_vcJsonObject);
         }
         public unsafe int numNull()
         {

@@ -100,6 +100,24 @@ namespace vc_cli
             return new string(Module1.Session_getCid(this.m_vcSession));
         }
 
+        /// <summary>
+        /// Frees the native callbacks and clears the singleton; a second call finds nothing left
+        /// to free.
+        /// </summary>
+        public unsafe void releaseNative()
+        {
+            if (null != this.m_sessionContactRequestCallback)
+            {
+                Module1.abp(this.m_sessionContactRequestCallback, 1);
+                Module1.abq(this.m_sessionGetUserNameCallback, 1);
+                Module1.abr(this.m_sessionUploadLogFileCallback, 1);
+                this.m_sessionContactRequestCallback = null;
+                this.m_sessionGetUserNameCallback = null;
+                this.m_sessionUploadLogFileCallback = null;
+            }
+            instance = null;
+        }
+
         //Static instance
         private static Session instance = null;
 
@@ -315,5 +333,40 @@ namespace vc_cli
         {
             return this.m_jsonObject;
         }
+    }
+
+    public interface SessionListener
+    {
+        void onAuthSuccess();
+        void onLogin();
+        void onLogout(string message);
+        void onError(SessionException sessionException);
+    }
+
+    public interface ContactChangedListener
+    {
+    }
+
+    public interface Message
+    {
+        string getProtocol();
+        JSONObject getBody();
+    }
+
+    public interface MessageHandler
+    {
+        void onMessage(Message message);
+    }
+
+    public class Contact
+    {
+    }
+
+    public class StaticAnalysisGenericClient
+    {
+    }
+
+    public class QuestionnaireClient
+    {
     }
 }
