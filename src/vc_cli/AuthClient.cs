@@ -10,6 +10,32 @@ namespace vc_cli
         /// </summary>
         internal unsafe vc.AuthClient* m_vcAuthClient;
 
+        public unsafe AuthClient()
+        {
+            this.m_vcAuthClient = Module1.AuthClient_new();
+        }
+
+        /// <summary>
+        /// Returns the token the server grants; a refusal throws AuthClientException with its
+        /// AuthError.
+        /// </summary>
+        public unsafe AuthToken authenticate(string clientId, string clientSecret, string cid, string password)
+        {
+            util_cli.Logger.getInstance().debug("AuthClient::authenticate()", new Object[] { });
+            vc.AuthToken* token = Module1.AuthToken_new();
+            int error;
+            fixed (char* clientIdPtr = clientId, clientSecretPtr = clientSecret, cidPtr = cid, passwordPtr = password)
+            {
+                error = Module1.AuthClient_authenticate(this.m_vcAuthClient, clientIdPtr, clientSecretPtr, cidPtr, passwordPtr, token);
+            }
+            if (error >= 0)
+            {
+                Module1.AuthToken_delete(token);
+                throw new AuthClientException((AuthError) error, "Authentication failed: " + (AuthError) error);
+            }
+            return new AuthToken(token, clientId, clientSecret, cid, password);
+        }
+
         public unsafe void releaseNative()
         {
             if (null != this.m_vcAuthClient)

@@ -100,9 +100,129 @@ namespace vc_cli
             return new string(Module1.Session_getCid(this.m_vcSession));
         }
 
+        public static Session getInstance()
+        {
+            if (null == instance)
+            {
+                instance = new Session();
+            }
+            return instance;
+        }
+
+        private unsafe Session()
+        {
+            this.m_vcSession = Module1.Session_getInstance();
+            AppDomain.CurrentDomain.UnhandledException += OnUnhandledException;
+            Application.ThreadException += OnThreadException;
+            this.m_sessionListenerLinkMap = new Dictionary<SessionListener, SessionListenerLink>();
+            this.m_contactChangedListenerLinkMap = new Dictionary<ContactChangedListener, ContactChangedListenerLink>();
+            this.m_messageHandlerLinkMap = new Dictionary<MessageHandler, MessageHandlerLink>();
+            this.m_sessionContactRequestCallback = Module1.SessionContactRequestCallback_new();
+            this.m_sessionGetUserNameCallback = Module1.SessionGetUserNameCallback_new();
+            this.m_sessionUploadLogFileCallback = Module1.SessionUploadLogFileCallback_new();
+        }
+
+        public unsafe void login(AuthToken token)
+        {
+            util_cli.Logger.getInstance().debug("Session::login()", new Object[] { });
+            fixed (char* cid = token.getCid())
+            {
+                Module1.Session_login(this.m_vcSession, cid);
+            }
+        }
+
+        public unsafe void logout()
+        {
+            util_cli.Logger.getInstance().debug("Session::logout()", new Object[] { });
+            Module1.Session_logout(this.m_vcSession);
+        }
+
+        public unsafe void addSessionListener(SessionListener listener)
+        {
+            util_cli.Logger.getInstance().debug("Session::addSessionListener()", new Object[] { });
+            SessionListenerLink link = new SessionListenerLink();
+            this.m_sessionListenerLinkMap.Add(listener, link);
+            link.m_VCSessionListener = Module1.VCSessionListener_new(listener);
+            Module1.Session_addSessionListener(this.m_vcSession, link.m_VCSessionListener);
+        }
+
+        public unsafe void removeSessionListener(SessionListener listener)
+        {
+            util_cli.Logger.getInstance().debug("Session::removeSessionListener()", new Object[] { });
+            SessionListenerLink link;
+            if (this.m_sessionListenerLinkMap.TryGetValue(listener, out link))
+            {
+                Module1.Session_removeSessionListener(this.m_vcSession, link.m_VCSessionListener);
+                this.m_sessionListenerLinkMap.Remove(listener);
+                link.Dispose();
+            }
+        }
+
+        public unsafe void addContactChangedListener(ContactChangedListener listener)
+        {
+            util_cli.Logger.getInstance().debug("Session::addContactChangedListener()", new Object[] { });
+            ContactChangedListenerLink link = new ContactChangedListenerLink();
+            this.m_contactChangedListenerLinkMap.Add(listener, link);
+            link.m_VCContactChangedListener = Module1.VCContactChangedListener_new(listener);
+            Module1.Session_addContactChangedListener(this.m_vcSession, link.m_VCContactChangedListener);
+        }
+
+        public unsafe void removeContactChangedListener(ContactChangedListener listener)
+        {
+            util_cli.Logger.getInstance().debug("Session::removeContactChangedListener()", new Object[] { });
+            ContactChangedListenerLink link;
+            if (this.m_contactChangedListenerLinkMap.TryGetValue(listener, out link))
+            {
+                Module1.Session_removeContactChangedListener(this.m_vcSession, link.m_VCContactChangedListener);
+                this.m_contactChangedListenerLinkMap.Remove(listener);
+                link.Dispose();
+            }
+        }
+
+        public unsafe void addMessageHandler(MessageHandler handler)
+        {
+            util_cli.Logger.getInstance().debug("Session::addMessageHandler()", new Object[] { });
+            MessageHandlerLink link = new MessageHandlerLink();
+            this.m_messageHandlerLinkMap.Add(handler, link);
+            link.m_VCMessageHandler = Module1.LocalMessageHandler_new(handler);
+            Module1.Session_addMessageHandler(this.m_vcSession, link.m_VCMessageHandler);
+        }
+
+        public unsafe void removeMessageHandler(MessageHandler handler)
+        {
+            util_cli.Logger.getInstance().debug("Session::removeMessageHandler()", new Object[] { });
+            MessageHandlerLink link;
+            if (this.m_messageHandlerLinkMap.TryGetValue(handler, out link))
+            {
+                Module1.Session_removeMessageHandler(this.m_vcSession, link.m_VCMessageHandler);
+                this.m_messageHandlerLinkMap.Remove(handler);
+                link.Dispose();
+            }
+        }
+
+        public unsafe void getUserName(GetUserNameCallback callback)
+        {
+            util_cli.Logger.getInstance().debug("Session::getUserName()", new Object[] { });
+            Module1.abx((ci*) ((byte*) this.m_sessionGetUserNameCallback + 4), callback);
+            Module1.Session_getUserName(this.m_vcSession, this.m_sessionGetUserNameCallback);
+        }
+
+        public unsafe void uploadLogFile(UploadLogFileCallback callback)
+        {
+            util_cli.Logger.getInstance().debug("Session::uploadLogFile()", new Object[] { });
+            Module1.co_set((co*) ((byte*) this.m_sessionUploadLogFileCallback + 4), callback);
+            Module1.Session_uploadLogFile(this.m_vcSession, this.m_sessionUploadLogFileCallback);
+        }
+
+        public unsafe void cancelUploadingLogFile()
+        {
+            util_cli.Logger.getInstance().debug("Session::cancelUploadingLogFile()", new Object[] { });
+            Module1.Session_cancelUploadingLogFile(this.m_vcSession);
+        }
+
         /// <summary>
-        /// Frees the native callbacks and clears the singleton; a second call finds nothing left
-        /// to free.
+        /// Frees the native callbacks, removes every listener and handler through its link and
+        /// clears the singleton; a second call finds nothing left to free.
         /// </summary>
         public unsafe void releaseNative()
         {
@@ -115,6 +235,20 @@ namespace vc_cli
                 this.m_sessionGetUserNameCallback = null;
                 this.m_sessionUploadLogFileCallback = null;
             }
+            foreach (SessionListener listener in new List<SessionListener>(this.m_sessionListenerLinkMap.Keys))
+            {
+                this.removeSessionListener(listener);
+            }
+            foreach (ContactChangedListener listener in new List<ContactChangedListener>(this.m_contactChangedListenerLinkMap.Keys))
+            {
+                this.removeContactChangedListener(listener);
+            }
+            foreach (MessageHandler handler in new List<MessageHandler>(this.m_messageHandlerLinkMap.Keys))
+            {
+                this.removeMessageHandler(handler);
+            }
+            AppDomain.CurrentDomain.UnhandledException -= OnUnhandledException;
+            Application.ThreadException -= OnThreadException;
             instance = null;
         }
 
