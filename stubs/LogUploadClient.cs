@@ -1,11 +1,14 @@
 // Stand-in for the SDK's log upload client (vc::LogUploadClient): sends a file in 1024-byte
-// chunks until the file ends or cancel is asked.
+// chunks, reporting each to its native callback, until the file ends or cancel is asked.
 using System;
 using System.IO;
 
 namespace vc
 {
-    internal struct LogUploadClient { }
+    internal struct LogUploadClient
+    {
+        internal bool canceled;
+    }
 }
 
 internal partial class Module1
@@ -24,5 +27,35 @@ internal partial class Module1
             progress(sent, data.Length);
         }
         return !*canceled;
+    }
+
+    internal static unsafe vc.LogUploadClient* LogUploadClient_new()
+    {
+        vc.LogUploadClient* self = (vc.LogUploadClient*) @new((uint) sizeof(vc.LogUploadClient));
+        *self = new vc.LogUploadClient();
+        return self;
+    }
+
+    internal static unsafe void LogUploadClient_delete(vc.LogUploadClient* self)
+    {
+        delete(self);
+    }
+
+    internal static unsafe void LogUploadClient_upload(vc.LogUploadClient* self, char* filePath, LogUploadClientCallback* callback)
+    {
+        IntPtr target = (IntPtr) callback;
+        if (UploadFile(new string(filePath), &self->canceled, (sent, total) => abg((LogUploadClientCallback*) target, sent, total)))
+        {
+            abf(callback);
+        }
+        else
+        {
+            abd(callback);
+        }
+    }
+
+    internal static unsafe void LogUploadClient_cancel(vc.LogUploadClient* self)
+    {
+        self->canceled = true;
     }
 }

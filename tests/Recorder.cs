@@ -4,7 +4,8 @@ using System.Collections.Generic;
 namespace vc_cli.Tests
 {
     // Records what the wrapper tells it; act, when set, runs first on each event.
-    class Recorder : SessionListener, Session.GetUserNameCallback, Session.UploadLogFileCallback, ContactChangedListener, MessageHandler
+    class Recorder : SessionListener, Session.GetUserNameCallback, Session.UploadLogFileCallback, ContactChangedListener, MessageHandler,
+        ConferenceListener, Conference.ShareStatusCallback, LogUploadClient.Callback
     {
         public List<string> events = new List<string>();
         public List<Message> messages = new List<Message>();
@@ -20,5 +21,19 @@ namespace vc_cli.Tests
         public void onFinished() { Record("onFinished"); }
         public void onCanceled() { Record("onCanceled"); }
         public void onMessage(Message message) { messages.Add(message); }
+        public void onConferenceActive(bool isPrivate, string confId) { Record("onConferenceActive " + isPrivate + " " + confId); }
+        public void onConferenceEnded() { Record("onConferenceEnded"); }
+        public void onInviteCancelled() { Record("onInviteCancelled"); }
+        public void onInviteTrying() { Record("onInviteTrying"); }
+        public void onInviting() { Record("onInviting"); }
+        public void onJoinAccepted(string confId) { Record("onJoinAccepted " + confId); }
+        public void onLeaving() { Record("onLeaving"); }
+        public void onRoomCreated() { Record("onRoomCreated"); }
+        public void onShare(bool isAdding) { Record("onShare " + isAdding); }
+        public void onKeyNotice(uint code, uint count) { Record("onKeyNotice " + code + " " + count); }
+        public void onParticipantClicked(string cid, MediaType mediaType, ButtonId buttonId, uint count) { Record("onParticipantClicked " + cid + " " + (int) mediaType + " " + (int) buttonId + " " + count); }
+        public void onConferenceError(ConferenceException e) { events.Add("onConferenceError " + e.getError() + " " + e.getDetailError() + " " + e.Message); }
+        public void onAddShare(bool succeeded, IntPtr windowHandle) { Record("onAddShare " + succeeded + " " + windowHandle); }
+        public void onRemoveShare(bool succeeded, IntPtr windowHandle) { Record("onRemoveShare " + succeeded + " " + windowHandle); }
     }
 }
