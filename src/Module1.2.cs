@@ -93,7 +93,7 @@ internal partial class Module1 {
                             // is computed before begin is replaced.
                             end = (void**)((System.Byte*)grown.ToPointer() + ((System.Byte*)end - (System.Byte*)begin));
                             begin = (void**)grown.ToPointer();
-                            *__pexit_list_size = *__pexit_list_size + 4;
+                            *__pexit_list_size = *__pexit_list_size + 2;
                         }
                     }
                     *end = func;
