@@ -40,7 +40,7 @@ internal partial class Module1
   }
   [System.Diagnostics.DebuggerStepThrough()]
   [System.Security.SecurityCritical()]
-  internal static unsafe ax* zj(ax* self, vc_cli.ConferenceListener target)
+  internal static unsafe ConferenceListenerHolder* ConferenceListenerHolder_set(ConferenceListenerHolder* self, vc_cli.ConferenceListener target)
   {
     // The first 4 bytes of the holder store a GCHandle as a 32-bit int.
     System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
@@ -52,7 +52,7 @@ internal partial class Module1
   }
   [System.Diagnostics.DebuggerStepThrough()]
   [System.Security.SecurityCritical()]
-  internal static unsafe ay* zk(ay* self, vc_cli.Conference.GetAttendeeListCallback target)
+  internal static unsafe GetAttendeeListCallbackHolder* GetAttendeeListCallbackHolder_set(GetAttendeeListCallbackHolder* self, vc_cli.Conference.GetAttendeeListCallback target)
   {
     // Same 32-bit handle slot as above, here holding the attendee-list callback.
     System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
@@ -62,7 +62,7 @@ internal partial class Module1
   }
   [System.Diagnostics.DebuggerStepThrough()]
   [System.Security.SecurityCritical()]
-  internal static unsafe az* zl(az* self, vc_cli.Conference.ShareStatusCallback target)
+  internal static unsafe ShareStatusCallbackHolder* ShareStatusCallbackHolder_set(ShareStatusCallbackHolder* self, vc_cli.Conference.ShareStatusCallback target)
   {
     // Same 32-bit handle slot, here holding the share-status callback.
     System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
@@ -80,12 +80,12 @@ internal partial class Module1
     try {
       // The managed listener holder sits 4 bytes past the start of the native object, so the
       // holder's address is self plus 4.
-      aan((ax*) ((byte*) self + 4)).onConferenceActive(isPrivate, confId_cli);
+      ConferenceListenerHolder_get((ConferenceListenerHolder*) ((byte*) self + 4)).onConferenceActive(isPrivate, confId_cli);
     } catch (Exception error) {
       object[] _messageArgs = new object[] { error.Message };
       util_cli.Logger.getInstance().error("Error in onConferenceActive() [{0}]", _messageArgs);
       vc_cli.ConferenceException ex = new vc_cli.ConferenceException(vc_cli.ConferenceException.ConferenceError.INTERNAL_ERROR, vc_cli.ConferenceException.ConferenceDetailError.CONFERENCE_ERROR_UNKNOWN, "Error in onConferenceActive() [" + error.Message + "]");
-      aan((ax*) ((byte*) self + 4)).onConferenceError(ex);
+      ConferenceListenerHolder_get((ConferenceListenerHolder*) ((byte*) self + 4)).onConferenceError(ex);
     }
   }
   internal static unsafe void zq(VCConferenceListener* self)
@@ -95,12 +95,12 @@ internal partial class Module1
     try {
       // Same catch-and-report rule as onConferenceActive: a listener failure becomes an
       // onConferenceError call on the same listener.
-      aan((ax*) ((byte*) self + 4)).onConferenceEnded();
+      ConferenceListenerHolder_get((ConferenceListenerHolder*) ((byte*) self + 4)).onConferenceEnded();
     } catch (Exception error) {
       object[] _messageArgs = new object[] { error.Message };
       util_cli.Logger.getInstance().error("Error in onConferenceEnded() [{0}]", _messageArgs);
       vc_cli.ConferenceException ex = new vc_cli.ConferenceException(vc_cli.ConferenceException.ConferenceError.INTERNAL_ERROR, vc_cli.ConferenceException.ConferenceDetailError.CONFERENCE_ERROR_UNKNOWN, "Error in onConferenceEnded() [" + error.Message + "]");
-      aan((ax*) ((byte*) self + 4)).onConferenceError(ex);
+      ConferenceListenerHolder_get((ConferenceListenerHolder*) ((byte*) self + 4)).onConferenceError(ex);
     }
   }
   internal static unsafe void zs(VCConferenceListener* self)
@@ -108,12 +108,12 @@ internal partial class Module1
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("VCConferenceListener::onInviteCancelled()", arg);
     try {
-      aan((ax*) ((byte*) self + 4)).onInviteCancelled();
+      ConferenceListenerHolder_get((ConferenceListenerHolder*) ((byte*) self + 4)).onInviteCancelled();
     } catch (Exception error) {
       object[] _messageArgs = new object[] { error.Message };
       util_cli.Logger.getInstance().error("Error in onInviteCancelled() [{0}]", _messageArgs);
       vc_cli.ConferenceException ex = new vc_cli.ConferenceException(vc_cli.ConferenceException.ConferenceError.INTERNAL_ERROR, vc_cli.ConferenceException.ConferenceDetailError.CONFERENCE_ERROR_UNKNOWN, "Error in onInviteCancelled() [" + error.Message + "]");
-      aan((ax*) ((byte*) self + 4)).onConferenceError(ex);
+      ConferenceListenerHolder_get((ConferenceListenerHolder*) ((byte*) self + 4)).onConferenceError(ex);
     }
   }
   internal static unsafe void zt(VCConferenceListener* self)
@@ -121,12 +121,12 @@ internal partial class Module1
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("VCConferenceListener::onInviteTrying()", arg);
     try {
-      aan((ax*) ((byte*) self + 4)).onInviteTrying();
+      ConferenceListenerHolder_get((ConferenceListenerHolder*) ((byte*) self + 4)).onInviteTrying();
     } catch (Exception error) {
       object[] _messageArgs = new object[] { error.Message };
       util_cli.Logger.getInstance().error("Error in onInviteTrying() [{0}]", _messageArgs);
       vc_cli.ConferenceException ex = new vc_cli.ConferenceException(vc_cli.ConferenceException.ConferenceError.INTERNAL_ERROR, vc_cli.ConferenceException.ConferenceDetailError.CONFERENCE_ERROR_UNKNOWN, "Error in onInviteTrying() [" + error.Message + "]");
-      aan((ax*) ((byte*) self + 4)).onConferenceError(ex);
+      ConferenceListenerHolder_get((ConferenceListenerHolder*) ((byte*) self + 4)).onConferenceError(ex);
     }
   }
   internal static unsafe void zu(VCConferenceListener* self)
@@ -134,12 +134,12 @@ internal partial class Module1
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("VCConferenceListener::onInviting()", arg);
     try {
-      aan((ax*) ((byte*) self + 4)).onInviting();
+      ConferenceListenerHolder_get((ConferenceListenerHolder*) ((byte*) self + 4)).onInviting();
     } catch (Exception error) {
       object[] _messageArgs = new object[] { error.Message };
       util_cli.Logger.getInstance().error("Error in onInviting() [{0}]", _messageArgs);
       vc_cli.ConferenceException ex = new vc_cli.ConferenceException(vc_cli.ConferenceException.ConferenceError.INTERNAL_ERROR, vc_cli.ConferenceException.ConferenceDetailError.CONFERENCE_ERROR_UNKNOWN, "Error in onInviting() [" + error.Message + "]");
-      aan((ax*) ((byte*) self + 4)).onConferenceError(ex);
+      ConferenceListenerHolder_get((ConferenceListenerHolder*) ((byte*) self + 4)).onConferenceError(ex);
     }
   }
   internal static unsafe void zv(VCConferenceListener* self, char* confId)
@@ -148,12 +148,12 @@ internal partial class Module1
     util_cli.Logger.getInstance().debug("VCConferenceListener::onJoinAccepted()", arg);
     string confId_cli = new String(confId);
     try {
-      aan((ax*) ((byte*) self + 4)).onJoinAccepted(confId_cli);
+      ConferenceListenerHolder_get((ConferenceListenerHolder*) ((byte*) self + 4)).onJoinAccepted(confId_cli);
     } catch (Exception error) {
       object[] _messageArgs = new object[] { error.Message };
       util_cli.Logger.getInstance().error("Error in onJoinAccepted() [{0}]", _messageArgs);
       vc_cli.ConferenceException ex = new vc_cli.ConferenceException(vc_cli.ConferenceException.ConferenceError.INTERNAL_ERROR, vc_cli.ConferenceException.ConferenceDetailError.CONFERENCE_ERROR_UNKNOWN, "Error in onJoinAccepted() [" + error.Message + "]");
-      aan((ax*) ((byte*) self + 4)).onConferenceError(ex);
+      ConferenceListenerHolder_get((ConferenceListenerHolder*) ((byte*) self + 4)).onConferenceError(ex);
     }
   }
   internal static unsafe void zw(VCConferenceListener* self)
@@ -161,12 +161,12 @@ internal partial class Module1
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("VCConferenceListener::onLeaving()", arg);
     try {
-      aan((ax*) ((byte*) self + 4)).onLeaving();
+      ConferenceListenerHolder_get((ConferenceListenerHolder*) ((byte*) self + 4)).onLeaving();
     } catch (Exception error) {
       object[] _messageArgs = new object[] { error.Message };
       util_cli.Logger.getInstance().error("Error in onLeaving() [{0}]", _messageArgs);
       vc_cli.ConferenceException ex = new vc_cli.ConferenceException(vc_cli.ConferenceException.ConferenceError.INTERNAL_ERROR, vc_cli.ConferenceException.ConferenceDetailError.CONFERENCE_ERROR_UNKNOWN, "Error in onLeaving() [" + error.Message + "]");
-      aan((ax*) ((byte*) self + 4)).onConferenceError(ex);
+      ConferenceListenerHolder_get((ConferenceListenerHolder*) ((byte*) self + 4)).onConferenceError(ex);
     }
   }
   internal static unsafe void zz(VCConferenceListener* self)
@@ -174,12 +174,12 @@ internal partial class Module1
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("VCConferenceListener::onRoomCreated()", arg);
     try {
-      aan((ax*) ((byte*) self + 4)).onRoomCreated();
+      ConferenceListenerHolder_get((ConferenceListenerHolder*) ((byte*) self + 4)).onRoomCreated();
     } catch (Exception error) {
       object[] _messageArgs = new object[] { error.Message };
       util_cli.Logger.getInstance().error("Error in onRoomCreated() [{0}]", _messageArgs);
       vc_cli.ConferenceException ex = new vc_cli.ConferenceException(vc_cli.ConferenceException.ConferenceError.INTERNAL_ERROR, vc_cli.ConferenceException.ConferenceDetailError.CONFERENCE_ERROR_UNKNOWN, "Error in onRoomCreated() [" + error.Message + "]");
-      aan((ax*) ((byte*) self + 4)).onConferenceError(ex);
+      ConferenceListenerHolder_get((ConferenceListenerHolder*) ((byte*) self + 4)).onConferenceError(ex);
     }
   }
   internal static unsafe void aaa(VCConferenceListener* self, [MarshalAs(UnmanagedType.U1)] bool isAdding)
@@ -190,12 +190,12 @@ internal partial class Module1
     arg[0] = isAdding;
     util_cli.Logger.getInstance().debug("VCConferenceListener::onShare({0})", arg);
     try {
-      aan((ax*) ((byte*) self + 4)).onShare(isAdding);
+      ConferenceListenerHolder_get((ConferenceListenerHolder*) ((byte*) self + 4)).onShare(isAdding);
     } catch (Exception error) {
       object[] _messageArgs = new object[] { error.Message };
       util_cli.Logger.getInstance().error("Error in onShare() [{0}]", _messageArgs);
       vc_cli.ConferenceException ex = new vc_cli.ConferenceException(vc_cli.ConferenceException.ConferenceError.INTERNAL_ERROR, vc_cli.ConferenceException.ConferenceDetailError.CONFERENCE_ERROR_UNKNOWN, "Error in onShare() [" + error.Message + "]");
-      aan((ax*) ((byte*) self + 4)).onConferenceError(ex);
+      ConferenceListenerHolder_get((ConferenceListenerHolder*) ((byte*) self + 4)).onConferenceError(ex);
     }
   }
   internal static unsafe void aab(VCConferenceListener* self, uint code, uint count)
@@ -206,12 +206,12 @@ internal partial class Module1
     arg[1] = count;
     util_cli.Logger.getInstance().debug("VCConferenceListener::onKeyNotice({0}, {1})", arg);
     try {
-      aan((ax*) ((byte*) self + 4)).onKeyNotice(code, count);
+      ConferenceListenerHolder_get((ConferenceListenerHolder*) ((byte*) self + 4)).onKeyNotice(code, count);
     } catch (Exception error) {
       object[] _messageArgs = new object[] { error.Message };
       util_cli.Logger.getInstance().error("Error in onKeyNotice() [{0}]", _messageArgs);
       vc_cli.ConferenceException ex = new vc_cli.ConferenceException(vc_cli.ConferenceException.ConferenceError.INTERNAL_ERROR, vc_cli.ConferenceException.ConferenceDetailError.CONFERENCE_ERROR_UNKNOWN, "Error in onKeyNotice() [" + error.Message + "]");
-      aan((ax*) ((byte*) self + 4)).onConferenceError(ex);
+      ConferenceListenerHolder_get((ConferenceListenerHolder*) ((byte*) self + 4)).onConferenceError(ex);
     }
   }
   internal static unsafe void aac(VCConferenceListener* self, char* cid, vc.Conference.MediaType media_type, uint buttonId, uint count)
@@ -228,12 +228,12 @@ internal partial class Module1
     arg[3] = count;
     util_cli.Logger.getInstance().debug("VCConferenceListener::onParticipantClicked({0}, {1}, {2}, {3})", arg);
     try {
-      aan((ax*) ((byte*) self + 4)).onParticipantClicked(cid_cli, (vc_cli.MediaType) media_type, (vc_cli.ButtonId) buttonId, count);
+      ConferenceListenerHolder_get((ConferenceListenerHolder*) ((byte*) self + 4)).onParticipantClicked(cid_cli, (vc_cli.MediaType) media_type, (vc_cli.ButtonId) buttonId, count);
     } catch (Exception error) {
       object[] _messageArgs = new object[] { error.Message };
       util_cli.Logger.getInstance().error("Error in onParticipantClicked() [{0}]", _messageArgs);
       vc_cli.ConferenceException ex = new vc_cli.ConferenceException(vc_cli.ConferenceException.ConferenceError.INTERNAL_ERROR, vc_cli.ConferenceException.ConferenceDetailError.CONFERENCE_ERROR_UNKNOWN, "Error in onParticipantClicked() [" + error.Message + "]");
-      aan((ax*) ((byte*) self + 4)).onConferenceError(ex);
+      ConferenceListenerHolder_get((ConferenceListenerHolder*) ((byte*) self + 4)).onConferenceError(ex);
     }
   }
   internal static unsafe void aaj(ConferenceShareStatusCallback* self, [MarshalAs(UnmanagedType.U1)] bool succeeded, HWND__* windowHandle)
@@ -244,18 +244,18 @@ internal partial class Module1
     IntPtr windowHandle_cli = new IntPtr((void*) windowHandle);
     // Unlike the listener events, share-status callbacks have no try block, so an exception from
     // the callback leaves this method.
-    aat((az*) ((byte*) self + 4)).onAddShare(succeeded, windowHandle_cli);
+    ShareStatusCallbackHolder_get((ShareStatusCallbackHolder*) ((byte*) self + 4)).onAddShare(succeeded, windowHandle_cli);
   }
   internal static unsafe void aak(ConferenceShareStatusCallback* self, [MarshalAs(UnmanagedType.U1)] bool succeeded, HWND__* windowHandle)
   {
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("ConferenceShareStatusCallback::onRemoveShare()", arg);
     IntPtr windowHandle_cli = new IntPtr((void*) windowHandle);
-    aat((az*) ((byte*) self + 4)).onRemoveShare(succeeded, windowHandle_cli);
+    ShareStatusCallbackHolder_get((ShareStatusCallbackHolder*) ((byte*) self + 4)).onRemoveShare(succeeded, windowHandle_cli);
   }
   [System.Diagnostics.DebuggerStepThrough()]
   [System.Security.SecuritySafeCritical()]
-  internal static unsafe ax* aal(ax* self)
+  internal static unsafe ConferenceListenerHolder* ConferenceListenerHolder_alloc(ConferenceListenerHolder* self)
   {
     // A handle is allocated with a null target, and the target is set later; lookups before that
     // return null, and callers that do not check will get a null reference.
@@ -265,7 +265,7 @@ internal partial class Module1
   }
   [System.Diagnostics.DebuggerStepThrough()]
   [System.Security.SecurityCritical()]
-  internal static unsafe void aam(ax* self)
+  internal static unsafe void ConferenceListenerHolder_free(ConferenceListenerHolder* self)
   {
     // Free releases the handle slot, and zeroing the stored int marks it released; freeing it
     // again would mean calling FromIntPtr on zero, which the runtime rejects.
@@ -275,7 +275,7 @@ internal partial class Module1
     *((int*) self) = 0;
   }
   [System.Security.SecuritySafeCritical()]
-  internal static unsafe vc_cli.ConferenceListener aan(ax* self)
+  internal static unsafe vc_cli.ConferenceListener ConferenceListenerHolder_get(ConferenceListenerHolder* self)
   {
     System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
     GCHandle handle = GCHandle.FromIntPtr(handlePointer);
@@ -285,7 +285,7 @@ internal partial class Module1
   }
   [System.Diagnostics.DebuggerStepThrough()]
   [System.Security.SecuritySafeCritical()]
-  internal static unsafe ay* aao(ay* self)
+  internal static unsafe GetAttendeeListCallbackHolder* GetAttendeeListCallbackHolder_alloc(GetAttendeeListCallbackHolder* self)
   {
     IntPtr handle = GCHandle.ToIntPtr(GCHandle.Alloc(null));
     *((int*) self) = handle.ToInt32();
@@ -293,7 +293,7 @@ internal partial class Module1
   }
   [System.Diagnostics.DebuggerStepThrough()]
   [System.Security.SecurityCritical()]
-  internal static unsafe void aap(ay* self)
+  internal static unsafe void GetAttendeeListCallbackHolder_free(GetAttendeeListCallbackHolder* self)
   {
     System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
     GCHandle handle = GCHandle.FromIntPtr(handlePointer);
@@ -301,7 +301,7 @@ internal partial class Module1
     *((int*) self) = 0;
   }
   [System.Security.SecuritySafeCritical()]
-  internal static unsafe vc_cli.Conference.GetAttendeeListCallback aaq(ay* self)
+  internal static unsafe vc_cli.Conference.GetAttendeeListCallback GetAttendeeListCallbackHolder_get(GetAttendeeListCallbackHolder* self)
   {
     System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
     GCHandle handle = GCHandle.FromIntPtr(handlePointer);
@@ -309,7 +309,7 @@ internal partial class Module1
   }
   [System.Diagnostics.DebuggerStepThrough()]
   [System.Security.SecuritySafeCritical()]
-  internal static unsafe az* aar(az* self)
+  internal static unsafe ShareStatusCallbackHolder* ShareStatusCallbackHolder_alloc(ShareStatusCallbackHolder* self)
   {
     IntPtr handle = GCHandle.ToIntPtr(GCHandle.Alloc(null));
     *((int*) self) = handle.ToInt32();
@@ -317,7 +317,7 @@ internal partial class Module1
   }
   [System.Diagnostics.DebuggerStepThrough()]
   [System.Security.SecurityCritical()]
-  internal static unsafe void aas(az* self)
+  internal static unsafe void ShareStatusCallbackHolder_free(ShareStatusCallbackHolder* self)
   {
     System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
     GCHandle handle = GCHandle.FromIntPtr(handlePointer);
@@ -325,7 +325,7 @@ internal partial class Module1
     *((int*) self) = 0;
   }
   [System.Security.SecuritySafeCritical()]
-  internal static unsafe vc_cli.Conference.ShareStatusCallback aat(az* self)
+  internal static unsafe vc_cli.Conference.ShareStatusCallback ShareStatusCallbackHolder_get(ShareStatusCallbackHolder* self)
   {
     System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
     GCHandle handle = GCHandle.FromIntPtr(handlePointer);
@@ -333,7 +333,7 @@ internal partial class Module1
   }
   [System.Diagnostics.DebuggerStepThrough()]
   [System.Security.SecuritySafeCritical()]
-  internal static unsafe bl* aay(bl* self)
+  internal static unsafe ContactChangedListenerHolder* ContactChangedListenerHolder_alloc(ContactChangedListenerHolder* self)
   {
     IntPtr handle = GCHandle.ToIntPtr(GCHandle.Alloc(null));
     *((int*) self) = handle.ToInt32();
@@ -341,7 +341,7 @@ internal partial class Module1
   }
   [System.Diagnostics.DebuggerStepThrough()]
   [System.Security.SecurityCritical()]
-  internal static unsafe void aaz(bl* self)
+  internal static unsafe void ContactChangedListenerHolder_free(ContactChangedListenerHolder* self)
   {
     System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
     GCHandle handle = GCHandle.FromIntPtr(handlePointer);
@@ -349,7 +349,7 @@ internal partial class Module1
     *((int*) self) = 0;
   }
   [System.Security.SecuritySafeCritical()]
-  internal static unsafe vc_cli.ContactChangedListener aba(bl* self)
+  internal static unsafe vc_cli.ContactChangedListener ContactChangedListenerHolder_get(ContactChangedListenerHolder* self)
   {
     System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
     GCHandle handle = GCHandle.FromIntPtr(handlePointer);
@@ -372,12 +372,12 @@ internal partial class Module1
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("LogUploadClientCallback::onCanceled()", arg);
     // The managed callback holder sits 4 bytes into the native object; it is typed as
-    // LogUploadClientCallback here but is only used as a bx holder.
+    // LogUploadClientCallback here but is only used as a LogUploadClientCallbackHolder.
     LogUploadClientCallback* request = (LogUploadClientCallback*) ((byte*) self + 4);
     // The null check lets upload events arrive before a callback is attached, or after it has been
     // cleared, without failing.
-    if (abk((bx*) request) != null) {
-      abl((bx*) request).onCanceled();
+    if (LogUploadClientCallbackHolder_target((LogUploadClientCallbackHolder*) request) != null) {
+      LogUploadClientCallbackHolder_get((LogUploadClientCallbackHolder*) request).onCanceled();
     }
   }
   internal static unsafe void abf(LogUploadClientCallback* self)
@@ -385,8 +385,8 @@ internal partial class Module1
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("LogUploadClientCallback::onFinished()", arg);
     LogUploadClientCallback* request = (LogUploadClientCallback*) ((byte*) self + 4);
-    if (abk((bx*) request) != null) {
-      abl((bx*) request).onFinished();
+    if (LogUploadClientCallbackHolder_target((LogUploadClientCallbackHolder*) request) != null) {
+      LogUploadClientCallbackHolder_get((LogUploadClientCallbackHolder*) request).onFinished();
     }
   }
   internal static unsafe void abg(LogUploadClientCallback* self, int progress, int total)
@@ -396,13 +396,13 @@ internal partial class Module1
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("LogUploadClientCallback::onProgress()", arg);
     LogUploadClientCallback* request = (LogUploadClientCallback*) ((byte*) self + 4);
-    if (abk((bx*) request) != null) {
-      abl((bx*) request).onProgress(progress, total);
+    if (LogUploadClientCallbackHolder_target((LogUploadClientCallbackHolder*) request) != null) {
+      LogUploadClientCallbackHolder_get((LogUploadClientCallbackHolder*) request).onProgress(progress, total);
     }
   }
   [System.Diagnostics.DebuggerStepThrough()]
   [System.Security.SecuritySafeCritical()]
-  internal static unsafe bx* abh(bx* self)
+  internal static unsafe LogUploadClientCallbackHolder* LogUploadClientCallbackHolder_alloc(LogUploadClientCallbackHolder* self)
   {
     IntPtr handle = GCHandle.ToIntPtr(GCHandle.Alloc(null));
     *((int*) self) = handle.ToInt32();
@@ -410,7 +410,7 @@ internal partial class Module1
   }
   [System.Diagnostics.DebuggerStepThrough()]
   [System.Security.SecurityCritical()]
-  internal static unsafe void abi(bx* self)
+  internal static unsafe void LogUploadClientCallbackHolder_free(LogUploadClientCallbackHolder* self)
   {
     System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
     GCHandle handle = GCHandle.FromIntPtr(handlePointer);
@@ -419,7 +419,7 @@ internal partial class Module1
   }
   [System.Diagnostics.DebuggerStepThrough()]
   [System.Security.SecurityCritical()]
-  internal static unsafe bx* abj(bx* self, vc_cli.LogUploadClient.Callback target)
+  internal static unsafe LogUploadClientCallbackHolder* LogUploadClientCallbackHolder_set(LogUploadClientCallbackHolder* self, vc_cli.LogUploadClient.Callback target)
   {
     System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
     GCHandle handle = GCHandle.FromIntPtr(handlePointer);
@@ -427,14 +427,14 @@ internal partial class Module1
     return self;
   }
   [System.Security.SecuritySafeCritical()]
-  internal static unsafe vc_cli.LogUploadClient.Callback abk(bx* self)
+  internal static unsafe vc_cli.LogUploadClient.Callback LogUploadClientCallbackHolder_target(LogUploadClientCallbackHolder* self)
   {
     System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
     GCHandle handle = GCHandle.FromIntPtr(handlePointer);
     return (vc_cli.LogUploadClient.Callback) handle.Target;
   }
   [System.Security.SecuritySafeCritical()]
-  internal static unsafe vc_cli.LogUploadClient.Callback abl(bx* self)
+  internal static unsafe vc_cli.LogUploadClient.Callback LogUploadClientCallbackHolder_get(LogUploadClientCallbackHolder* self)
   {
     System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
     GCHandle handle = GCHandle.FromIntPtr(handlePointer);
@@ -514,7 +514,7 @@ internal partial class Module1
   }
   [System.Diagnostics.DebuggerStepThrough()]
   [System.Security.SecurityCritical()]
-  internal static unsafe cg* abv(cg* self, vc_cli.SessionListener target)
+  internal static unsafe SessionListenerHolder* SessionListenerHolder_set(SessionListenerHolder* self, vc_cli.SessionListener target)
   {
     // Session listener handle slot, with the same 32-bit int storage and target-replacement rules
     // as the conference holders.
@@ -525,7 +525,7 @@ internal partial class Module1
   }
   [System.Diagnostics.DebuggerStepThrough()]
   [System.Security.SecurityCritical()]
-  internal static unsafe ch* abw(ch* self, vc_cli.Session.ContactRequestCallback target)
+  internal static unsafe ContactRequestCallbackHolder* ContactRequestCallbackHolder_set(ContactRequestCallbackHolder* self, vc_cli.Session.ContactRequestCallback target)
   {
     System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
     GCHandle handle = GCHandle.FromIntPtr(handlePointer);
@@ -534,7 +534,7 @@ internal partial class Module1
   }
   [System.Diagnostics.DebuggerStepThrough()]
   [System.Security.SecurityCritical()]
-  internal static unsafe ci* abx(ci* self, vc_cli.Session.GetUserNameCallback target)
+  internal static unsafe GetUserNameCallbackHolder* GetUserNameCallbackHolder_set(GetUserNameCallbackHolder* self, vc_cli.Session.GetUserNameCallback target)
   {
     System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
     GCHandle handle = GCHandle.FromIntPtr(handlePointer);
@@ -543,23 +543,24 @@ internal partial class Module1
   }
   [System.Diagnostics.DebuggerStepThrough()]
   [System.Security.SecurityCritical()]
-  internal static unsafe cj* aby(cj* self, vc_cli.MessageHandler target)
+  internal static unsafe MessageHandlerHolder* MessageHandlerHolder_set(MessageHandlerHolder* self, vc_cli.MessageHandler target)
   {
-    // Message-handler slot; abz and aca below read it the same way.
+    // Message-handler slot; MessageHandlerHolder_target and MessageHandlerHolder_get below read it
+    // the same way.
     System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
     GCHandle handle = GCHandle.FromIntPtr(handlePointer);
     handle.Target = target;
     return self;
   }
   [System.Security.SecuritySafeCritical()]
-  internal static unsafe vc_cli.MessageHandler abz(cj* self)
+  internal static unsafe vc_cli.MessageHandler MessageHandlerHolder_target(MessageHandlerHolder* self)
   {
     System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
     GCHandle handle = GCHandle.FromIntPtr(handlePointer);
     return (vc_cli.MessageHandler) handle.Target;
   }
   [System.Security.SecuritySafeCritical()]
-  internal static unsafe vc_cli.MessageHandler aca(cj* self)
+  internal static unsafe vc_cli.MessageHandler MessageHandlerHolder_get(MessageHandlerHolder* self)
   {
     System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
     GCHandle handle = GCHandle.FromIntPtr(handlePointer);
@@ -567,7 +568,7 @@ internal partial class Module1
   }
   [System.Diagnostics.DebuggerStepThrough()]
   [System.Security.SecurityCritical()]
-  internal static unsafe bl* acb(bl* self, vc_cli.ContactChangedListener target)
+  internal static unsafe ContactChangedListenerHolder* ContactChangedListenerHolder_set(ContactChangedListenerHolder* self, vc_cli.ContactChangedListener target)
   {
     System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
     GCHandle handle = GCHandle.FromIntPtr(handlePointer);
@@ -581,12 +582,12 @@ internal partial class Module1
     try {
       // Session listener holder at self plus 4. A listener failure is reported through onError as
       // INTERNAL_ERROR with CONTACT_ERROR_UNKNOWN.
-      adh((cg*) ((byte*) self + 4)).onAuthSuccess();
+      SessionListenerHolder_get((SessionListenerHolder*) ((byte*) self + 4)).onAuthSuccess();
     } catch (Exception error) {
       object[] _messageArgs = new object[] { error.Message };
       util_cli.Logger.getInstance().error("Error in onAuthSuccess() [{0}]", _messageArgs);
       vc_cli.SessionException ex = new vc_cli.SessionException(vc_cli.SessionException.SessionError.INTERNAL_ERROR, vc_cli.SessionException.SessionDetailError.CONTACT_ERROR_UNKNOWN, "Error in onAuthSuccess() [" + error.Message + "]");
-      adh((cg*) ((byte*) self + 4)).onError(ex);
+      SessionListenerHolder_get((SessionListenerHolder*) ((byte*) self + 4)).onError(ex);
     }
   }
   internal static unsafe void acg(VCSessionListener* self)
@@ -594,12 +595,12 @@ internal partial class Module1
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("VCSessionListener::onLogin()", arg);
     try {
-      adh((cg*) ((byte*) self + 4)).onLogin();
+      SessionListenerHolder_get((SessionListenerHolder*) ((byte*) self + 4)).onLogin();
     } catch (Exception error) {
       object[] _messageArgs = new object[] { error.Message };
       util_cli.Logger.getInstance().error("Error in onLogin() [{0}]", _messageArgs);
       vc_cli.SessionException ex = new vc_cli.SessionException(vc_cli.SessionException.SessionError.INTERNAL_ERROR, vc_cli.SessionException.SessionDetailError.CONTACT_ERROR_UNKNOWN, "Error in onLogin() [" + error.Message + "]");
-      adh((cg*) ((byte*) self + 4)).onError(ex);
+      SessionListenerHolder_get((SessionListenerHolder*) ((byte*) self + 4)).onError(ex);
     }
   }
   internal static unsafe void ach(VCSessionListener* self, char* message)
@@ -610,12 +611,12 @@ internal partial class Module1
     // through onError.
     string message_cli = new String(message);
     try {
-      adh((cg*) ((byte*) self + 4)).onLogout(message_cli);
+      SessionListenerHolder_get((SessionListenerHolder*) ((byte*) self + 4)).onLogout(message_cli);
     } catch (Exception error) {
       object[] _messageArgs = new object[] { error.Message };
       util_cli.Logger.getInstance().error("Error in onLogout() [{0}]", _messageArgs);
       vc_cli.SessionException ex = new vc_cli.SessionException(vc_cli.SessionException.SessionError.INTERNAL_ERROR, vc_cli.SessionException.SessionDetailError.CONTACT_ERROR_UNKNOWN, "Error in onLogout() [" + error.Message + "]");
-      adh((cg*) ((byte*) self + 4)).onError(ex);
+      SessionListenerHolder_get((SessionListenerHolder*) ((byte*) self + 4)).onError(ex);
     }
   }
   internal static unsafe void aco(SessionGetUserNameCallback* self, char* userName)
@@ -625,7 +626,7 @@ internal partial class Module1
     string userName_cli = new String(userName);
     // There is no try block or null check: an unset target gives a NullReferenceException, and
     // callback exceptions pass on to the caller.
-    adn((ci*) ((byte*) self + 4)).onGetUserNameSuccess(userName_cli);
+    GetUserNameCallbackHolder_get((GetUserNameCallbackHolder*) ((byte*) self + 4)).onGetUserNameSuccess(userName_cli);
   }
   internal static unsafe void acr(SessionUploadLogFileCallback* self)
   {
@@ -633,19 +634,19 @@ internal partial class Module1
     util_cli.Logger.getInstance().debug("SessionUploadLogFileCallback::onCanceled()", arg);
     // Unlike the LogUploadClientCallback path, the target is not checked for null before these
     // upload events are forwarded.
-    adq((co*) ((byte*) self + 4)).onCanceled();
+    UploadLogFileCallbackHolder_get((UploadLogFileCallbackHolder*) ((byte*) self + 4)).onCanceled();
   }
   internal static unsafe void act(SessionUploadLogFileCallback* self)
   {
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("SessionUploadLogFileCallback::onFinished()", arg);
-    adq((co*) ((byte*) self + 4)).onFinished();
+    UploadLogFileCallbackHolder_get((UploadLogFileCallbackHolder*) ((byte*) self + 4)).onFinished();
   }
   internal static unsafe void acu(SessionUploadLogFileCallback* self, int progress, int total)
   {
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("SessionUploadLogFileCallback::onProgress()", arg);
-    adq((co*) ((byte*) self + 4)).onProgress(progress, total);
+    UploadLogFileCallbackHolder_get((UploadLogFileCallbackHolder*) ((byte*) self + 4)).onProgress(progress, total);
   }
   internal static unsafe std.cn* adc(std.cn* self, char* _Ptr)
   {
@@ -675,17 +676,17 @@ internal partial class Module1
   }
   [System.Diagnostics.DebuggerStepThrough()]
   [System.Security.SecuritySafeCritical()]
-  internal static unsafe cg* adf(cg* self)
+  internal static unsafe SessionListenerHolder* SessionListenerHolder_alloc(SessionListenerHolder* self)
   {
-    // The session listener handle starts with a null target; abv sets the target before events are
-    // dispatched.
+    // The session listener handle starts with a null target; SessionListenerHolder_set sets the
+    // target before events are dispatched.
     IntPtr handle = GCHandle.ToIntPtr(GCHandle.Alloc(null));
     *((int*) self) = handle.ToInt32();
     return self;
   }
   [System.Diagnostics.DebuggerStepThrough()]
   [System.Security.SecurityCritical()]
-  internal static unsafe void adg(cg* self)
+  internal static unsafe void SessionListenerHolder_free(SessionListenerHolder* self)
   {
     System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
     GCHandle handle = GCHandle.FromIntPtr(handlePointer);
@@ -693,7 +694,7 @@ internal partial class Module1
     *((int*) self) = 0;
   }
   [System.Security.SecuritySafeCritical()]
-  internal static unsafe vc_cli.SessionListener adh(cg* self)
+  internal static unsafe vc_cli.SessionListener SessionListenerHolder_get(SessionListenerHolder* self)
   {
     System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
     GCHandle handle = GCHandle.FromIntPtr(handlePointer);
@@ -701,7 +702,7 @@ internal partial class Module1
   }
   [System.Diagnostics.DebuggerStepThrough()]
   [System.Security.SecuritySafeCritical()]
-  internal static unsafe ch* adi(ch* self)
+  internal static unsafe ContactRequestCallbackHolder* ContactRequestCallbackHolder_alloc(ContactRequestCallbackHolder* self)
   {
     IntPtr handle = GCHandle.ToIntPtr(GCHandle.Alloc(null));
     *((int*) self) = handle.ToInt32();
@@ -709,7 +710,7 @@ internal partial class Module1
   }
   [System.Diagnostics.DebuggerStepThrough()]
   [System.Security.SecurityCritical()]
-  internal static unsafe void adj(ch* self)
+  internal static unsafe void ContactRequestCallbackHolder_free(ContactRequestCallbackHolder* self)
   {
     System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
     GCHandle handle = GCHandle.FromIntPtr(handlePointer);
@@ -717,7 +718,7 @@ internal partial class Module1
     *((int*) self) = 0;
   }
   [System.Security.SecuritySafeCritical()]
-  internal static unsafe vc_cli.Session.ContactRequestCallback adk(ch* self)
+  internal static unsafe vc_cli.Session.ContactRequestCallback ContactRequestCallbackHolder_get(ContactRequestCallbackHolder* self)
   {
     System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
     GCHandle handle = GCHandle.FromIntPtr(handlePointer);
@@ -725,7 +726,7 @@ internal partial class Module1
   }
   [System.Diagnostics.DebuggerStepThrough()]
   [System.Security.SecuritySafeCritical()]
-  internal static unsafe ci* adl(ci* self)
+  internal static unsafe GetUserNameCallbackHolder* GetUserNameCallbackHolder_alloc(GetUserNameCallbackHolder* self)
   {
     IntPtr handle = GCHandle.ToIntPtr(GCHandle.Alloc(null));
     *((int*) self) = handle.ToInt32();
@@ -733,7 +734,7 @@ internal partial class Module1
   }
   [System.Diagnostics.DebuggerStepThrough()]
   [System.Security.SecurityCritical()]
-  internal static unsafe void ci_free(ci* self)
+  internal static unsafe void GetUserNameCallbackHolder_free(GetUserNameCallbackHolder* self)
   {
     System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
     GCHandle handle = GCHandle.FromIntPtr(handlePointer);
@@ -741,7 +742,7 @@ internal partial class Module1
     *((int*) self) = 0;
   }
   [System.Security.SecuritySafeCritical()]
-  internal static unsafe vc_cli.Session.GetUserNameCallback adn(ci* self)
+  internal static unsafe vc_cli.Session.GetUserNameCallback GetUserNameCallbackHolder_get(GetUserNameCallbackHolder* self)
   {
     System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
     GCHandle handle = GCHandle.FromIntPtr(handlePointer);
@@ -749,7 +750,7 @@ internal partial class Module1
   }
   [System.Diagnostics.DebuggerStepThrough()]
   [System.Security.SecuritySafeCritical()]
-  internal static unsafe cj* cj_alloc(cj* self)
+  internal static unsafe MessageHandlerHolder* MessageHandlerHolder_alloc(MessageHandlerHolder* self)
   {
     IntPtr handle = GCHandle.ToIntPtr(GCHandle.Alloc(null));
     *((int*) self) = handle.ToInt32();
@@ -757,7 +758,7 @@ internal partial class Module1
   }
   [System.Diagnostics.DebuggerStepThrough()]
   [System.Security.SecurityCritical()]
-  internal static unsafe void cj_free(cj* self)
+  internal static unsafe void MessageHandlerHolder_free(MessageHandlerHolder* self)
   {
     System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
     GCHandle handle = GCHandle.FromIntPtr(handlePointer);
@@ -766,7 +767,7 @@ internal partial class Module1
   }
   [System.Diagnostics.DebuggerStepThrough()]
   [System.Security.SecuritySafeCritical()]
-  internal static unsafe co* co_alloc(co* self)
+  internal static unsafe UploadLogFileCallbackHolder* UploadLogFileCallbackHolder_alloc(UploadLogFileCallbackHolder* self)
   {
     IntPtr handle = GCHandle.ToIntPtr(GCHandle.Alloc(null));
     *((int*) self) = handle.ToInt32();
@@ -774,7 +775,7 @@ internal partial class Module1
   }
   [System.Diagnostics.DebuggerStepThrough()]
   [System.Security.SecurityCritical()]
-  internal static unsafe void co_free(co* self)
+  internal static unsafe void UploadLogFileCallbackHolder_free(UploadLogFileCallbackHolder* self)
   {
     System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
     GCHandle handle = GCHandle.FromIntPtr(handlePointer);
@@ -783,7 +784,7 @@ internal partial class Module1
   }
   [System.Diagnostics.DebuggerStepThrough()]
   [System.Security.SecurityCritical()]
-  internal static unsafe co* co_set(co* self, vc_cli.Session.UploadLogFileCallback target)
+  internal static unsafe UploadLogFileCallbackHolder* UploadLogFileCallbackHolder_set(UploadLogFileCallbackHolder* self, vc_cli.Session.UploadLogFileCallback target)
   {
     System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
     GCHandle handle = GCHandle.FromIntPtr(handlePointer);
@@ -791,7 +792,7 @@ internal partial class Module1
     return self;
   }
   [System.Security.SecuritySafeCritical()]
-  internal static unsafe vc_cli.Session.UploadLogFileCallback adq(co* self)
+  internal static unsafe vc_cli.Session.UploadLogFileCallback UploadLogFileCallbackHolder_get(UploadLogFileCallbackHolder* self)
   {
     System.IntPtr handlePointer = new System.IntPtr(*((int*) self));
     GCHandle handle = GCHandle.FromIntPtr(handlePointer);
@@ -805,109 +806,109 @@ internal partial class Module1
     vc_cli.LocalMessage message = new vc_cli.LocalMessage();
     message.SetProtocol(new String(protocol));
     message.SetBody(new vc_cli.JSONObject(body));
-    if (abz((cj*) ((byte*) self + 4)) != null) {
-      aca((cj*) ((byte*) self + 4)).onMessage(message);
+    if (MessageHandlerHolder_target((MessageHandlerHolder*) ((byte*) self + 4)) != null) {
+      MessageHandlerHolder_get((MessageHandlerHolder*) ((byte*) self + 4)).onMessage(message);
     }
   }
   internal static unsafe VCConferenceListener* VCConferenceListener_new(vc_cli.ConferenceListener target)
   {
     VCConferenceListener* self = (VCConferenceListener*) @new(8);
-    zj(aal((ax*) ((byte*) self + 4)), target);
+    ConferenceListenerHolder_set(ConferenceListenerHolder_alloc((ConferenceListenerHolder*) ((byte*) self + 4)), target);
     return self;
   }
   internal static unsafe ConferenceGetAttendeeListCallback* ConferenceGetAttendeeListCallback_new()
   {
     ConferenceGetAttendeeListCallback* self = (ConferenceGetAttendeeListCallback*) @new(8);
-    aao((ay*) ((byte*) self + 4));
+    GetAttendeeListCallbackHolder_alloc((GetAttendeeListCallbackHolder*) ((byte*) self + 4));
     return self;
   }
   internal static unsafe ConferenceShareStatusCallback* ConferenceShareStatusCallback_new()
   {
     ConferenceShareStatusCallback* self = (ConferenceShareStatusCallback*) @new(8);
-    aar((az*) ((byte*) self + 4));
+    ShareStatusCallbackHolder_alloc((ShareStatusCallbackHolder*) ((byte*) self + 4));
     return self;
   }
   internal static unsafe VCContactChangedListener* VCContactChangedListener_new(vc_cli.ContactChangedListener target)
   {
     VCContactChangedListener* self = (VCContactChangedListener*) @new(8);
-    acb(aay((bl*) ((byte*) self + 4)), target);
+    ContactChangedListenerHolder_set(ContactChangedListenerHolder_alloc((ContactChangedListenerHolder*) ((byte*) self + 4)), target);
     return self;
   }
   internal static unsafe LogUploadClientCallback* LogUploadClientCallback_new()
   {
     LogUploadClientCallback* self = (LogUploadClientCallback*) @new(8);
-    abh((bx*) ((byte*) self + 4));
+    LogUploadClientCallbackHolder_alloc((LogUploadClientCallbackHolder*) ((byte*) self + 4));
     return self;
   }
   internal static unsafe VCSessionListener* VCSessionListener_new(vc_cli.SessionListener target)
   {
     VCSessionListener* self = (VCSessionListener*) @new(8);
-    abv(adf((cg*) ((byte*) self + 4)), target);
+    SessionListenerHolder_set(SessionListenerHolder_alloc((SessionListenerHolder*) ((byte*) self + 4)), target);
     return self;
   }
   internal static unsafe SessionContactRequestCallback* SessionContactRequestCallback_new()
   {
     SessionContactRequestCallback* self = (SessionContactRequestCallback*) @new(8);
-    adi((ch*) ((byte*) self + 4));
+    ContactRequestCallbackHolder_alloc((ContactRequestCallbackHolder*) ((byte*) self + 4));
     return self;
   }
   internal static unsafe SessionGetUserNameCallback* SessionGetUserNameCallback_new()
   {
     SessionGetUserNameCallback* self = (SessionGetUserNameCallback*) @new(8);
-    adl((ci*) ((byte*) self + 4));
+    GetUserNameCallbackHolder_alloc((GetUserNameCallbackHolder*) ((byte*) self + 4));
     return self;
   }
   internal static unsafe LocalMessageHandler* LocalMessageHandler_new(vc_cli.MessageHandler target)
   {
     LocalMessageHandler* self = (LocalMessageHandler*) @new(8);
-    aby(cj_alloc((cj*) ((byte*) self + 4)), target);
+    MessageHandlerHolder_set(MessageHandlerHolder_alloc((MessageHandlerHolder*) ((byte*) self + 4)), target);
     return self;
   }
   internal static unsafe SessionUploadLogFileCallback* SessionUploadLogFileCallback_new()
   {
     SessionUploadLogFileCallback* self = (SessionUploadLogFileCallback*) @new(8);
-    co_alloc((co*) ((byte*) self + 4));
+    UploadLogFileCallbackHolder_alloc((UploadLogFileCallbackHolder*) ((byte*) self + 4));
     return self;
   }
   internal static unsafe void aae(ConferenceGetAttendeeListCallback* self)
   {
-    aap((ay*) ((byte*) self + 4));
+    GetAttendeeListCallbackHolder_free((GetAttendeeListCallbackHolder*) ((byte*) self + 4));
   }
   internal static unsafe void aai(ConferenceShareStatusCallback* self)
   {
-    aas((az*) ((byte*) self + 4));
+    ShareStatusCallbackHolder_free((ShareStatusCallbackHolder*) ((byte*) self + 4));
   }
   internal static unsafe void zn(VCConferenceListener* self)
   {
-    aam((ax*) ((byte*) self + 4));
+    ConferenceListenerHolder_free((ConferenceListenerHolder*) ((byte*) self + 4));
   }
   internal static unsafe void abc(LogUploadClientCallback* self)
   {
-    abi((bx*) ((byte*) self + 4));
+    LogUploadClientCallbackHolder_free((LogUploadClientCallbackHolder*) ((byte*) self + 4));
   }
   internal static unsafe void acj(SessionContactRequestCallback* self)
   {
-    adj((ch*) ((byte*) self + 4));
+    ContactRequestCallbackHolder_free((ContactRequestCallbackHolder*) ((byte*) self + 4));
   }
   internal static unsafe void acn(SessionGetUserNameCallback* self)
   {
-    ci_free((ci*) ((byte*) self + 4));
+    GetUserNameCallbackHolder_free((GetUserNameCallbackHolder*) ((byte*) self + 4));
   }
   internal static unsafe void acq(SessionUploadLogFileCallback* self)
   {
-    co_free((co*) ((byte*) self + 4));
+    UploadLogFileCallbackHolder_free((UploadLogFileCallbackHolder*) ((byte*) self + 4));
   }
   internal static unsafe void LocalMessageHandler_destruct(LocalMessageHandler* self)
   {
-    cj_free((cj*) ((byte*) self + 4));
+    MessageHandlerHolder_free((MessageHandlerHolder*) ((byte*) self + 4));
   }
   internal static unsafe void VCSessionListener_destruct(VCSessionListener* self)
   {
-    adg((cg*) ((byte*) self + 4));
+    SessionListenerHolder_free((SessionListenerHolder*) ((byte*) self + 4));
   }
   internal static unsafe void VCContactChangedListener_destruct(VCContactChangedListener* self)
   {
-    aaz((bl*) ((byte*) self + 4));
+    ContactChangedListenerHolder_free((ContactChangedListenerHolder*) ((byte*) self + 4));
   }
 }
 
@@ -936,22 +937,22 @@ internal struct SessionUploadLogFileCallback { }
 
 // Holders: a GCHandle to the managed target, stored as an int.
 [StructLayout(LayoutKind.Sequential, Size = 4)]
-internal struct ax { }
+internal struct ConferenceListenerHolder { }
 [StructLayout(LayoutKind.Sequential, Size = 4)]
-internal struct ay { }
+internal struct GetAttendeeListCallbackHolder { }
 [StructLayout(LayoutKind.Sequential, Size = 4)]
-internal struct az { }
+internal struct ShareStatusCallbackHolder { }
 [StructLayout(LayoutKind.Sequential, Size = 4)]
-internal struct bl { }
+internal struct ContactChangedListenerHolder { }
 [StructLayout(LayoutKind.Sequential, Size = 4)]
-internal struct bx { }
+internal struct LogUploadClientCallbackHolder { }
 [StructLayout(LayoutKind.Sequential, Size = 4)]
-internal struct cg { }
+internal struct SessionListenerHolder { }
 [StructLayout(LayoutKind.Sequential, Size = 4)]
-internal struct ch { }
+internal struct ContactRequestCallbackHolder { }
 [StructLayout(LayoutKind.Sequential, Size = 4)]
-internal struct ci { }
+internal struct GetUserNameCallbackHolder { }
 [StructLayout(LayoutKind.Sequential, Size = 4)]
-internal struct cj { }
+internal struct MessageHandlerHolder { }
 [StructLayout(LayoutKind.Sequential, Size = 4)]
-internal struct co { }
+internal struct UploadLogFileCallbackHolder { }

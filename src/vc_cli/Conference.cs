@@ -78,14 +78,14 @@ namespace vc_cli
         public unsafe void addShare(IntPtr windowHandle, ShareStatusCallback callback)
         {
             util_cli.Logger.getInstance().debug("Conference::addShare()", new Object[] { });
-            Module1.zl((az*) ((byte*) this.m_shareStatusCallback + 4), callback);
+            Module1.ShareStatusCallbackHolder_set((ShareStatusCallbackHolder*) ((byte*) this.m_shareStatusCallback + 4), callback);
             Module1.Conference_addShare(this.m_vcConference, (HWND__*) windowHandle, this.m_shareStatusCallback);
         }
 
         public unsafe void removeShare(IntPtr windowHandle, ShareStatusCallback callback)
         {
             util_cli.Logger.getInstance().debug("Conference::removeShare()", new Object[] { });
-            Module1.zl((az*) ((byte*) this.m_shareStatusCallback + 4), callback);
+            Module1.ShareStatusCallbackHolder_set((ShareStatusCallbackHolder*) ((byte*) this.m_shareStatusCallback + 4), callback);
             Module1.Conference_removeShare(this.m_vcConference, (HWND__*) windowHandle, this.m_shareStatusCallback);
         }
 

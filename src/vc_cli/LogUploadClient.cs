@@ -26,7 +26,7 @@ namespace vc_cli
         public unsafe void upload(string filePath, Callback callback)
         {
             util_cli.Logger.getInstance().debug("LogUploadClient::upload()", new Object[] { });
-            Module1.abj((bx*) ((byte*) this.m_logUploadClientCallback + 4), callback);
+            Module1.LogUploadClientCallbackHolder_set((LogUploadClientCallbackHolder*) ((byte*) this.m_logUploadClientCallback + 4), callback);
             fixed (char* filePathPtr = filePath)
             {
                 Module1.LogUploadClient_upload(this.m_vcLogUploadClient, filePathPtr, this.m_logUploadClientCallback);

@@ -203,14 +203,14 @@ namespace vc_cli
         public unsafe void getUserName(GetUserNameCallback callback)
         {
             util_cli.Logger.getInstance().debug("Session::getUserName()", new Object[] { });
-            Module1.abx((ci*) ((byte*) this.m_sessionGetUserNameCallback + 4), callback);
+            Module1.GetUserNameCallbackHolder_set((GetUserNameCallbackHolder*) ((byte*) this.m_sessionGetUserNameCallback + 4), callback);
             Module1.Session_getUserName(this.m_vcSession, this.m_sessionGetUserNameCallback);
         }
 
         public unsafe void uploadLogFile(UploadLogFileCallback callback)
         {
             util_cli.Logger.getInstance().debug("Session::uploadLogFile()", new Object[] { });
-            Module1.co_set((co*) ((byte*) this.m_sessionUploadLogFileCallback + 4), callback);
+            Module1.UploadLogFileCallbackHolder_set((UploadLogFileCallbackHolder*) ((byte*) this.m_sessionUploadLogFileCallback + 4), callback);
             Module1.Session_uploadLogFile(this.m_vcSession, this.m_sessionUploadLogFileCallback);
         }
 
