@@ -5,11 +5,11 @@ using System.Windows.Forms;
 
 internal partial class Module1
 {
-  internal static unsafe void* zg(ConferenceGetAttendeeListCallback* self, uint flags)
+  internal static unsafe void* ConferenceGetAttendeeListCallback_deletingDestructor(ConferenceGetAttendeeListCallback* self, uint flags)
   {
     // Cleanup must run before delete, because after delete the memory behind self may no longer be
     // read.
-    aae(self);
+    ConferenceGetAttendeeListCallback_destruct(self);
     // Bit 0 of flags selects whether storage is released after the destructor body runs; with an
     // even value only cleanup happens and the caller keeps ownership of the memory. Returning self
     // either way lets the caller chain or inspect the address.
@@ -18,21 +18,21 @@ internal partial class Module1
     }
     return (void*) self;
   }
-  internal static unsafe void* zh(ConferenceShareStatusCallback* self, uint flags)
+  internal static unsafe void* ConferenceShareStatusCallback_deletingDestructor(ConferenceShareStatusCallback* self, uint flags)
   {
     // Same deleting-destructor pattern: cleanup first, then free only when flags is odd, so a
     // value of 1 frees and 0 does not.
-    aai(self);
+    ConferenceShareStatusCallback_destruct(self);
     if ((int) flags % 2 != 0) {
       delete((void*) self);
     }
     return (void*) self;
   }
-  internal static unsafe void* zi(VCConferenceListener* self, uint flags)
+  internal static unsafe void* VCConferenceListener_deletingDestructor(VCConferenceListener* self, uint flags)
   {
     // Same pattern for the conference listener; the listener's own cleanup must finish before its
     // storage can be released.
-    zn(self);
+    VCConferenceListener_destruct(self);
     if ((int) flags % 2 != 0) {
       delete((void*) self);
     }
@@ -70,7 +70,7 @@ internal partial class Module1
     handle.Target = target;
     return self;
   }
-  internal static unsafe void zp(VCConferenceListener* self, [MarshalAs(UnmanagedType.U1)] bool isPrivate, char* confId)
+  internal static unsafe void VCConferenceListener_onConferenceActive(VCConferenceListener* self, [MarshalAs(UnmanagedType.U1)] bool isPrivate, char* confId)
   {
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("VCConferenceListener::onConferenceActive()", arg);
@@ -88,7 +88,7 @@ internal partial class Module1
       ConferenceListenerHolder_get((ConferenceListenerHolder*) ((byte*) self + 4)).onConferenceError(ex);
     }
   }
-  internal static unsafe void zq(VCConferenceListener* self)
+  internal static unsafe void VCConferenceListener_onConferenceEnded(VCConferenceListener* self)
   {
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("VCConferenceListener::onConferenceEnded()", arg);
@@ -103,7 +103,7 @@ internal partial class Module1
       ConferenceListenerHolder_get((ConferenceListenerHolder*) ((byte*) self + 4)).onConferenceError(ex);
     }
   }
-  internal static unsafe void zs(VCConferenceListener* self)
+  internal static unsafe void VCConferenceListener_onInviteCancelled(VCConferenceListener* self)
   {
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("VCConferenceListener::onInviteCancelled()", arg);
@@ -116,7 +116,7 @@ internal partial class Module1
       ConferenceListenerHolder_get((ConferenceListenerHolder*) ((byte*) self + 4)).onConferenceError(ex);
     }
   }
-  internal static unsafe void zt(VCConferenceListener* self)
+  internal static unsafe void VCConferenceListener_onInviteTrying(VCConferenceListener* self)
   {
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("VCConferenceListener::onInviteTrying()", arg);
@@ -129,7 +129,7 @@ internal partial class Module1
       ConferenceListenerHolder_get((ConferenceListenerHolder*) ((byte*) self + 4)).onConferenceError(ex);
     }
   }
-  internal static unsafe void zu(VCConferenceListener* self)
+  internal static unsafe void VCConferenceListener_onInviting(VCConferenceListener* self)
   {
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("VCConferenceListener::onInviting()", arg);
@@ -142,7 +142,7 @@ internal partial class Module1
       ConferenceListenerHolder_get((ConferenceListenerHolder*) ((byte*) self + 4)).onConferenceError(ex);
     }
   }
-  internal static unsafe void zv(VCConferenceListener* self, char* confId)
+  internal static unsafe void VCConferenceListener_onJoinAccepted(VCConferenceListener* self, char* confId)
   {
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("VCConferenceListener::onJoinAccepted()", arg);
@@ -156,7 +156,7 @@ internal partial class Module1
       ConferenceListenerHolder_get((ConferenceListenerHolder*) ((byte*) self + 4)).onConferenceError(ex);
     }
   }
-  internal static unsafe void zw(VCConferenceListener* self)
+  internal static unsafe void VCConferenceListener_onLeaving(VCConferenceListener* self)
   {
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("VCConferenceListener::onLeaving()", arg);
@@ -169,7 +169,7 @@ internal partial class Module1
       ConferenceListenerHolder_get((ConferenceListenerHolder*) ((byte*) self + 4)).onConferenceError(ex);
     }
   }
-  internal static unsafe void zz(VCConferenceListener* self)
+  internal static unsafe void VCConferenceListener_onRoomCreated(VCConferenceListener* self)
   {
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("VCConferenceListener::onRoomCreated()", arg);
@@ -182,7 +182,7 @@ internal partial class Module1
       ConferenceListenerHolder_get((ConferenceListenerHolder*) ((byte*) self + 4)).onConferenceError(ex);
     }
   }
-  internal static unsafe void aaa(VCConferenceListener* self, [MarshalAs(UnmanagedType.U1)] bool isAdding)
+  internal static unsafe void VCConferenceListener_onShare(VCConferenceListener* self, [MarshalAs(UnmanagedType.U1)] bool isAdding)
   {
     object[] arg = new object[1];
     // The flag is boxed into the log arguments so the debug line records whether a share was added
@@ -198,7 +198,7 @@ internal partial class Module1
       ConferenceListenerHolder_get((ConferenceListenerHolder*) ((byte*) self + 4)).onConferenceError(ex);
     }
   }
-  internal static unsafe void aab(VCConferenceListener* self, uint code, uint count)
+  internal static unsafe void VCConferenceListener_onKeyNotice(VCConferenceListener* self, uint code, uint count)
   {
     object[] arg = new object[2];
     // Both values are logged before dispatch, so they show up even if the listener throws.
@@ -214,7 +214,7 @@ internal partial class Module1
       ConferenceListenerHolder_get((ConferenceListenerHolder*) ((byte*) self + 4)).onConferenceError(ex);
     }
   }
-  internal static unsafe void aac(VCConferenceListener* self, char* cid, vc.Conference.MediaType media_type, uint buttonId, uint count)
+  internal static unsafe void VCConferenceListener_onParticipantClicked(VCConferenceListener* self, char* cid, vc.Conference.MediaType media_type, uint buttonId, uint count)
   {
     // The id is converted before logging because it is both logged and passed on; a failure here
     // happens outside the try block.
@@ -236,7 +236,7 @@ internal partial class Module1
       ConferenceListenerHolder_get((ConferenceListenerHolder*) ((byte*) self + 4)).onConferenceError(ex);
     }
   }
-  internal static unsafe void aaj(ConferenceShareStatusCallback* self, [MarshalAs(UnmanagedType.U1)] bool succeeded, HWND__* windowHandle)
+  internal static unsafe void ConferenceShareStatusCallback_onAddShare(ConferenceShareStatusCallback* self, [MarshalAs(UnmanagedType.U1)] bool succeeded, HWND__* windowHandle)
   {
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("ConferenceShareStatusCallback::onAddShare()", arg);
@@ -246,7 +246,7 @@ internal partial class Module1
     // the callback leaves this method.
     ShareStatusCallbackHolder_get((ShareStatusCallbackHolder*) ((byte*) self + 4)).onAddShare(succeeded, windowHandle_cli);
   }
-  internal static unsafe void aak(ConferenceShareStatusCallback* self, [MarshalAs(UnmanagedType.U1)] bool succeeded, HWND__* windowHandle)
+  internal static unsafe void ConferenceShareStatusCallback_onRemoveShare(ConferenceShareStatusCallback* self, [MarshalAs(UnmanagedType.U1)] bool succeeded, HWND__* windowHandle)
   {
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("ConferenceShareStatusCallback::onRemoveShare()", arg);
@@ -367,7 +367,7 @@ internal partial class Module1
     // example "{1}" with one argument.
     return String.Format(format, arg);
   }
-  internal static unsafe void abd(LogUploadClientCallback* self)
+  internal static unsafe void LogUploadClientCallback_onCanceled(LogUploadClientCallback* self)
   {
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("LogUploadClientCallback::onCanceled()", arg);
@@ -380,7 +380,7 @@ internal partial class Module1
       LogUploadClientCallbackHolder_get((LogUploadClientCallbackHolder*) request).onCanceled();
     }
   }
-  internal static unsafe void abf(LogUploadClientCallback* self)
+  internal static unsafe void LogUploadClientCallback_onFinished(LogUploadClientCallback* self)
   {
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("LogUploadClientCallback::onFinished()", arg);
@@ -389,7 +389,7 @@ internal partial class Module1
       LogUploadClientCallbackHolder_get((LogUploadClientCallbackHolder*) request).onFinished();
     }
   }
-  internal static unsafe void abg(LogUploadClientCallback* self, int progress, int total)
+  internal static unsafe void LogUploadClientCallback_onProgress(LogUploadClientCallback* self, int progress, int total)
   {
     // Progress values are not logged; the argument array is empty on purpose so each update costs
     // only one fixed debug line.
@@ -440,11 +440,11 @@ internal partial class Module1
     GCHandle handle = GCHandle.FromIntPtr(handlePointer);
     return (vc_cli.LogUploadClient.Callback) handle.Target;
   }
-  internal static unsafe void* abm(LogUploadClientCallback* self, uint flags)
+  internal static unsafe void* LogUploadClientCallback_deletingDestructor(LogUploadClientCallback* self, uint flags)
   {
     // Same deleting-destructor pattern: cleanup always runs, and storage is freed only when bit 0
     // of flags is set.
-    abc(self);
+    LogUploadClientCallback_destruct(self);
     if ((int) flags % 2 != 0) {
       delete((void*) self);
     }
@@ -462,33 +462,33 @@ internal partial class Module1
     // the native class layout staying the same.
     return (vc.QuestionnaireClient.QuestionnaireError) (*((int*) ((byte*) self + 520)));
   }
-  internal static unsafe void* abp(SessionContactRequestCallback* self, uint flags)
+  internal static unsafe void* SessionContactRequestCallback_deletingDestructor(SessionContactRequestCallback* self, uint flags)
   {
     // The session callback destructors all follow the pattern above: type-specific cleanup, then
     // free only when flags is odd.
-    acj(self);
+    SessionContactRequestCallback_destruct(self);
     if ((int) flags % 2 != 0) {
       delete((void*) self);
     }
     return (void*) self;
   }
-  internal static unsafe void* abq(SessionGetUserNameCallback* self, uint flags)
+  internal static unsafe void* SessionGetUserNameCallback_deletingDestructor(SessionGetUserNameCallback* self, uint flags)
   {
-    acn(self);
+    SessionGetUserNameCallback_destruct(self);
     if ((int) flags % 2 != 0) {
       delete((void*) self);
     }
     return (void*) self;
   }
-  internal static unsafe void* abr(SessionUploadLogFileCallback* self, uint flags)
+  internal static unsafe void* SessionUploadLogFileCallback_deletingDestructor(SessionUploadLogFileCallback* self, uint flags)
   {
-    acq(self);
+    SessionUploadLogFileCallback_destruct(self);
     if ((int) flags % 2 != 0) {
       delete((void*) self);
     }
     return (void*) self;
   }
-  internal static unsafe void* abs(LocalMessageHandler* self, uint flags)
+  internal static unsafe void* LocalMessageHandler_deletingDestructor(LocalMessageHandler* self, uint flags)
   {
     LocalMessageHandler_destruct(self);
     if ((int) flags % 2 != 0) {
@@ -496,7 +496,7 @@ internal partial class Module1
     }
     return (void*) self;
   }
-  internal static unsafe void* abt(VCSessionListener* self, uint flags)
+  internal static unsafe void* VCSessionListener_deletingDestructor(VCSessionListener* self, uint flags)
   {
     VCSessionListener_destruct(self);
     if ((int) flags % 2 != 0) {
@@ -504,7 +504,7 @@ internal partial class Module1
     }
     return (void*) self;
   }
-  internal static unsafe void* abu(VCContactChangedListener* self, uint flags)
+  internal static unsafe void* VCContactChangedListener_deletingDestructor(VCContactChangedListener* self, uint flags)
   {
     VCContactChangedListener_destruct(self);
     if ((int) flags % 2 != 0) {
@@ -575,7 +575,7 @@ internal partial class Module1
     handle.Target = target;
     return self;
   }
-  internal static unsafe void ace(VCSessionListener* self)
+  internal static unsafe void VCSessionListener_onAuthSuccess(VCSessionListener* self)
   {
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("VCSessionListener::onAuthSuccess()", arg);
@@ -590,7 +590,7 @@ internal partial class Module1
       SessionListenerHolder_get((SessionListenerHolder*) ((byte*) self + 4)).onError(ex);
     }
   }
-  internal static unsafe void acg(VCSessionListener* self)
+  internal static unsafe void VCSessionListener_onLogin(VCSessionListener* self)
   {
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("VCSessionListener::onLogin()", arg);
@@ -603,7 +603,7 @@ internal partial class Module1
       SessionListenerHolder_get((SessionListenerHolder*) ((byte*) self + 4)).onError(ex);
     }
   }
-  internal static unsafe void ach(VCSessionListener* self, char* message)
+  internal static unsafe void VCSessionListener_onLogout(VCSessionListener* self, char* message)
   {
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("VCSessionListener::onLogout()", arg);
@@ -619,7 +619,7 @@ internal partial class Module1
       SessionListenerHolder_get((SessionListenerHolder*) ((byte*) self + 4)).onError(ex);
     }
   }
-  internal static unsafe void aco(SessionGetUserNameCallback* self, char* userName)
+  internal static unsafe void SessionGetUserNameCallback_onGetUserNameSuccess(SessionGetUserNameCallback* self, char* userName)
   {
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("SessionGetUserNameCallback::onGetUserNameSuccess()", arg);
@@ -628,7 +628,7 @@ internal partial class Module1
     // callback exceptions pass on to the caller.
     GetUserNameCallbackHolder_get((GetUserNameCallbackHolder*) ((byte*) self + 4)).onGetUserNameSuccess(userName_cli);
   }
-  internal static unsafe void acr(SessionUploadLogFileCallback* self)
+  internal static unsafe void SessionUploadLogFileCallback_onCanceled(SessionUploadLogFileCallback* self)
   {
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("SessionUploadLogFileCallback::onCanceled()", arg);
@@ -636,13 +636,13 @@ internal partial class Module1
     // upload events are forwarded.
     UploadLogFileCallbackHolder_get((UploadLogFileCallbackHolder*) ((byte*) self + 4)).onCanceled();
   }
-  internal static unsafe void act(SessionUploadLogFileCallback* self)
+  internal static unsafe void SessionUploadLogFileCallback_onFinished(SessionUploadLogFileCallback* self)
   {
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("SessionUploadLogFileCallback::onFinished()", arg);
     UploadLogFileCallbackHolder_get((UploadLogFileCallbackHolder*) ((byte*) self + 4)).onFinished();
   }
-  internal static unsafe void acu(SessionUploadLogFileCallback* self, int progress, int total)
+  internal static unsafe void SessionUploadLogFileCallback_onProgress(SessionUploadLogFileCallback* self, int progress, int total)
   {
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("SessionUploadLogFileCallback::onProgress()", arg);
@@ -870,31 +870,31 @@ internal partial class Module1
     UploadLogFileCallbackHolder_alloc((UploadLogFileCallbackHolder*) ((byte*) self + 4));
     return self;
   }
-  internal static unsafe void aae(ConferenceGetAttendeeListCallback* self)
+  internal static unsafe void ConferenceGetAttendeeListCallback_destruct(ConferenceGetAttendeeListCallback* self)
   {
     GetAttendeeListCallbackHolder_free((GetAttendeeListCallbackHolder*) ((byte*) self + 4));
   }
-  internal static unsafe void aai(ConferenceShareStatusCallback* self)
+  internal static unsafe void ConferenceShareStatusCallback_destruct(ConferenceShareStatusCallback* self)
   {
     ShareStatusCallbackHolder_free((ShareStatusCallbackHolder*) ((byte*) self + 4));
   }
-  internal static unsafe void zn(VCConferenceListener* self)
+  internal static unsafe void VCConferenceListener_destruct(VCConferenceListener* self)
   {
     ConferenceListenerHolder_free((ConferenceListenerHolder*) ((byte*) self + 4));
   }
-  internal static unsafe void abc(LogUploadClientCallback* self)
+  internal static unsafe void LogUploadClientCallback_destruct(LogUploadClientCallback* self)
   {
     LogUploadClientCallbackHolder_free((LogUploadClientCallbackHolder*) ((byte*) self + 4));
   }
-  internal static unsafe void acj(SessionContactRequestCallback* self)
+  internal static unsafe void SessionContactRequestCallback_destruct(SessionContactRequestCallback* self)
   {
     ContactRequestCallbackHolder_free((ContactRequestCallbackHolder*) ((byte*) self + 4));
   }
-  internal static unsafe void acn(SessionGetUserNameCallback* self)
+  internal static unsafe void SessionGetUserNameCallback_destruct(SessionGetUserNameCallback* self)
   {
     GetUserNameCallbackHolder_free((GetUserNameCallbackHolder*) ((byte*) self + 4));
   }
-  internal static unsafe void acq(SessionUploadLogFileCallback* self)
+  internal static unsafe void SessionUploadLogFileCallback_destruct(SessionUploadLogFileCallback* self)
   {
     UploadLogFileCallbackHolder_free((UploadLogFileCallbackHolder*) ((byte*) self + 4));
   }

@@ -41,19 +41,19 @@ internal partial class Module1
 
     internal static unsafe void Conference_addShare(vc.Conference* self, HWND__* windowHandle, ConferenceShareStatusCallback* callback)
     {
-        aaj(callback, true, windowHandle);
+        ConferenceShareStatusCallback_onAddShare(callback, true, windowHandle);
         foreach (IntPtr listener in vc.Conference.listeners[(IntPtr) self].ToArray())
         {
-            aaa((VCConferenceListener*) listener, true);
+            VCConferenceListener_onShare((VCConferenceListener*) listener, true);
         }
     }
 
     internal static unsafe void Conference_removeShare(vc.Conference* self, HWND__* windowHandle, ConferenceShareStatusCallback* callback)
     {
-        aak(callback, true, windowHandle);
+        ConferenceShareStatusCallback_onRemoveShare(callback, true, windowHandle);
         foreach (IntPtr listener in vc.Conference.listeners[(IntPtr) self].ToArray())
         {
-            aaa((VCConferenceListener*) listener, false);
+            VCConferenceListener_onShare((VCConferenceListener*) listener, false);
         }
     }
 }

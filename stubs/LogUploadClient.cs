@@ -44,13 +44,13 @@ internal partial class Module1
     internal static unsafe void LogUploadClient_upload(vc.LogUploadClient* self, char* filePath, LogUploadClientCallback* callback)
     {
         IntPtr target = (IntPtr) callback;
-        if (UploadFile(new string(filePath), &self->canceled, (sent, total) => abg((LogUploadClientCallback*) target, sent, total)))
+        if (UploadFile(new string(filePath), &self->canceled, (sent, total) => LogUploadClientCallback_onProgress((LogUploadClientCallback*) target, sent, total)))
         {
-            abf(callback);
+            LogUploadClientCallback_onFinished(callback);
         }
         else
         {
-            abd(callback);
+            LogUploadClientCallback_onCanceled(callback);
         }
     }
 

@@ -16,7 +16,7 @@ internal static unsafe class Server
         {
             foreach (IntPtr listener in conferenceListeners())
             {
-                Module1.zp((VCConferenceListener*) listener, isPrivate, confIdPtr);
+                Module1.VCConferenceListener_onConferenceActive((VCConferenceListener*) listener, isPrivate, confIdPtr);
             }
         }
     }
@@ -25,7 +25,7 @@ internal static unsafe class Server
     {
         foreach (IntPtr listener in conferenceListeners())
         {
-            Module1.zq((VCConferenceListener*) listener);
+            Module1.VCConferenceListener_onConferenceEnded((VCConferenceListener*) listener);
         }
     }
 
@@ -33,7 +33,7 @@ internal static unsafe class Server
     {
         foreach (IntPtr listener in conferenceListeners())
         {
-            Module1.zs((VCConferenceListener*) listener);
+            Module1.VCConferenceListener_onInviteCancelled((VCConferenceListener*) listener);
         }
     }
 
@@ -41,7 +41,7 @@ internal static unsafe class Server
     {
         foreach (IntPtr listener in conferenceListeners())
         {
-            Module1.zt((VCConferenceListener*) listener);
+            Module1.VCConferenceListener_onInviteTrying((VCConferenceListener*) listener);
         }
     }
 
@@ -49,7 +49,7 @@ internal static unsafe class Server
     {
         foreach (IntPtr listener in conferenceListeners())
         {
-            Module1.zu((VCConferenceListener*) listener);
+            Module1.VCConferenceListener_onInviting((VCConferenceListener*) listener);
         }
     }
 
@@ -59,7 +59,7 @@ internal static unsafe class Server
         {
             foreach (IntPtr listener in conferenceListeners())
             {
-                Module1.zv((VCConferenceListener*) listener, confIdPtr);
+                Module1.VCConferenceListener_onJoinAccepted((VCConferenceListener*) listener, confIdPtr);
             }
         }
     }
@@ -68,7 +68,7 @@ internal static unsafe class Server
     {
         foreach (IntPtr listener in conferenceListeners())
         {
-            Module1.zw((VCConferenceListener*) listener);
+            Module1.VCConferenceListener_onLeaving((VCConferenceListener*) listener);
         }
     }
 
@@ -76,7 +76,7 @@ internal static unsafe class Server
     {
         foreach (IntPtr listener in conferenceListeners())
         {
-            Module1.zz((VCConferenceListener*) listener);
+            Module1.VCConferenceListener_onRoomCreated((VCConferenceListener*) listener);
         }
     }
 
@@ -84,7 +84,7 @@ internal static unsafe class Server
     {
         foreach (IntPtr listener in conferenceListeners())
         {
-            Module1.aab((VCConferenceListener*) listener, code, count);
+            Module1.VCConferenceListener_onKeyNotice((VCConferenceListener*) listener, code, count);
         }
     }
 
@@ -94,7 +94,7 @@ internal static unsafe class Server
         {
             foreach (IntPtr listener in conferenceListeners())
             {
-                Module1.aac((VCConferenceListener*) listener, cidPtr, (vc.Conference.MediaType) mediaType, buttonId, count);
+                Module1.VCConferenceListener_onParticipantClicked((VCConferenceListener*) listener, cidPtr, (vc.Conference.MediaType) mediaType, buttonId, count);
             }
         }
     }

@@ -46,12 +46,12 @@ internal partial class Module1
     {
         foreach (IntPtr listener in vc.Session.sessionListeners.ToArray())
         {
-            ace((VCSessionListener*) listener);
+            VCSessionListener_onAuthSuccess((VCSessionListener*) listener);
         }
         Session_setCid(self, new string(cid));
         foreach (IntPtr listener in vc.Session.sessionListeners.ToArray())
         {
-            acg((VCSessionListener*) listener);
+            VCSessionListener_onLogin((VCSessionListener*) listener);
         }
     }
 
@@ -63,7 +63,7 @@ internal partial class Module1
         {
             foreach (IntPtr listener in vc.Session.sessionListeners.ToArray())
             {
-                ach((VCSessionListener*) listener, messagePtr);
+                VCSessionListener_onLogout((VCSessionListener*) listener, messagePtr);
             }
         }
     }
@@ -100,19 +100,19 @@ internal partial class Module1
 
     internal static unsafe void Session_getUserName(vc.Session* self, SessionGetUserNameCallback* callback)
     {
-        aco(callback, self->cid);
+        SessionGetUserNameCallback_onGetUserNameSuccess(callback, self->cid);
     }
 
     internal static unsafe void Session_uploadLogFile(vc.Session* self, SessionUploadLogFileCallback* callback)
     {
         IntPtr target = (IntPtr) callback;
-        if (UploadFile("vc.log", &self->uploadCanceled, (sent, total) => acu((SessionUploadLogFileCallback*) target, sent, total)))
+        if (UploadFile("vc.log", &self->uploadCanceled, (sent, total) => SessionUploadLogFileCallback_onProgress((SessionUploadLogFileCallback*) target, sent, total)))
         {
-            act(callback);
+            SessionUploadLogFileCallback_onFinished(callback);
         }
         else
         {
-            acr(callback);
+            SessionUploadLogFileCallback_onCanceled(callback);
         }
     }
 

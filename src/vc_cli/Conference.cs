@@ -71,7 +71,7 @@ namespace vc_cli
             {
                 Module1.Conference_removeListener(this.m_vcConference, (VCConferenceListener*) native);
                 this.m_listenerMap.Remove(listener);
-                Module1.zi((VCConferenceListener*) native, 1);
+                Module1.VCConferenceListener_deletingDestructor((VCConferenceListener*) native, 1);
             }
         }
 
@@ -100,8 +100,8 @@ namespace vc_cli
             }
             if (null != this.m_vcConference)
             {
-                Module1.zg(this.m_getAttendeeListCallback, 1);
-                Module1.zh(this.m_shareStatusCallback, 1);
+                Module1.ConferenceGetAttendeeListCallback_deletingDestructor(this.m_getAttendeeListCallback, 1);
+                Module1.ConferenceShareStatusCallback_deletingDestructor(this.m_shareStatusCallback, 1);
                 Module1.Conference_delete(this.m_vcConference);
                 this.m_vcConference = null;
             }

@@ -43,7 +43,7 @@ namespace vc_cli
         {
             if (null != this.m_vcLogUploadClient)
             {
-                Module1.abm(this.m_logUploadClientCallback, 1);
+                Module1.LogUploadClientCallback_deletingDestructor(this.m_logUploadClientCallback, 1);
                 Module1.LogUploadClient_delete(this.m_vcLogUploadClient);
                 this.m_vcLogUploadClient = null;
             }

@@ -228,9 +228,9 @@ namespace vc_cli
         {
             if (null != this.m_sessionContactRequestCallback)
             {
-                Module1.abp(this.m_sessionContactRequestCallback, 1);
-                Module1.abq(this.m_sessionGetUserNameCallback, 1);
-                Module1.abr(this.m_sessionUploadLogFileCallback, 1);
+                Module1.SessionContactRequestCallback_deletingDestructor(this.m_sessionContactRequestCallback, 1);
+                Module1.SessionGetUserNameCallback_deletingDestructor(this.m_sessionGetUserNameCallback, 1);
+                Module1.SessionUploadLogFileCallback_deletingDestructor(this.m_sessionUploadLogFileCallback, 1);
                 this.m_sessionContactRequestCallback = null;
                 this.m_sessionGetUserNameCallback = null;
                 this.m_sessionUploadLogFileCallback = null;
