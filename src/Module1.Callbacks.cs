@@ -450,13 +450,13 @@ internal partial class Module1
     }
     return (void*) self;
   }
-  internal static unsafe void abn(vc.QuestionnaireClient.QuestionnaireClientException* self)
+  internal static unsafe void QuestionnaireClientException_destruct(vc.QuestionnaireClient.QuestionnaireClientException* self)
   {
     // The exception's cleanup is forwarded to the base VCException cleanup, so the base type owns
     // every resource freed here.
-    alp((vc.VCException*) self);
+    VCException_destruct((vc.VCException*) self);
   }
-  internal static unsafe vc.QuestionnaireClient.QuestionnaireError abo(vc.QuestionnaireClient.QuestionnaireClientException* self)
+  internal static unsafe vc.QuestionnaireClient.QuestionnaireError QuestionnaireClientException_getError(vc.QuestionnaireClient.QuestionnaireClientException* self)
   {
     // The error code is read as an int at byte offset 520 of the exception object; this depends on
     // the native class layout staying the same.
@@ -648,7 +648,7 @@ internal partial class Module1
     util_cli.Logger.getInstance().debug("SessionUploadLogFileCallback::onProgress()", arg);
     UploadLogFileCallbackHolder_get((UploadLogFileCallbackHolder*) ((byte*) self + 4)).onProgress(progress, total);
   }
-  internal static unsafe std.cn* adc(std.cn* self, char* _Ptr)
+  internal static unsafe std.wstring* wstring_assign(std.wstring* self, char* _Ptr)
   {
     char* end;
     uint length;
@@ -666,9 +666,9 @@ internal partial class Module1
       }
       length = (uint) (((byte*) end - (byte*) _Ptr) >> 1);
     }
-    return adz(self, _Ptr, length);
+    return wstring_assign(self, _Ptr, length);
   }
-  internal static unsafe uint ade(std.cn* self)
+  internal static unsafe uint wstring_size(std.wstring* self)
   {
     // The size is read from byte offset 16 of the native string object, which ties this code to
     // that container's memory layout.

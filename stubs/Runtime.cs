@@ -34,7 +34,7 @@ internal partial class Module1
     /// Assigns count characters and a terminating zero; more than 7 characters go to a heap buffer
     /// whose pointer takes the place of the inline one.
     /// </summary>
-    internal static unsafe std.cn* adz(std.cn* self, char* ptr, uint count)
+    internal static unsafe std.wstring* wstring_assign(std.wstring* self, char* ptr, uint count)
     {
         uint* capacity = (uint*) ((byte*) self + 20);
         char* buffer = *capacity > 7 ? *((char**) self) : (char*) self;
@@ -62,5 +62,5 @@ namespace std
     // std::wstring: an 8-character inline buffer or a heap pointer, the size at 16, the capacity
     // at 20.
     [StructLayout(LayoutKind.Sequential, Size = 24)]
-    internal struct cn { }
+    internal struct wstring { }
 }

@@ -21,7 +21,7 @@ namespace vc
 internal partial class Module1
 {
     // The exception's destructor; the stand-in holds nothing to free.
-    internal static unsafe void alp(vc.VCException* self)
+    internal static unsafe void VCException_destruct(vc.VCException* self)
     {
     }
 }
