@@ -13,8 +13,8 @@ internal partial class Module1
     // Bit 0 of flags selects whether storage is released after the destructor body runs; with an
     // even value only cleanup happens and the caller keeps ownership of the memory. Returning self
     // either way lets the caller chain or inspect the address.
-    if ((int) flags % 2 != 0) {
-      delete((void*) self);
+    if (flags % 2 != 0) {
+      delete(self);
     }
     return (void*) self;
   }
@@ -23,8 +23,8 @@ internal partial class Module1
     // Same deleting-destructor pattern: cleanup first, then free only when flags is odd, so a
     // value of 1 frees and 0 does not.
     ConferenceShareStatusCallback_destruct(self);
-    if ((int) flags % 2 != 0) {
-      delete((void*) self);
+    if (flags % 2 != 0) {
+      delete(self);
     }
     return (void*) self;
   }
@@ -33,8 +33,8 @@ internal partial class Module1
     // Same pattern for the conference listener; the listener's own cleanup must finish before its
     // storage can be released.
     VCConferenceListener_destruct(self);
-    if ((int) flags % 2 != 0) {
-      delete((void*) self);
+    if (flags % 2 != 0) {
+      delete(self);
     }
     return (void*) self;
   }
@@ -241,7 +241,7 @@ internal partial class Module1
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("ConferenceShareStatusCallback::onAddShare()", arg);
     // The window handle is only wrapped as an IntPtr, not owned, so this bridge never closes it.
-    IntPtr windowHandle_cli = new IntPtr((void*) windowHandle);
+    IntPtr windowHandle_cli = new IntPtr(windowHandle);
     // Unlike the listener events, share-status callbacks have no try block, so an exception from
     // the callback leaves this method.
     ShareStatusCallbackHolder_get((ShareStatusCallbackHolder*) ((byte*) self + 4)).onAddShare(succeeded, windowHandle_cli);
@@ -250,7 +250,7 @@ internal partial class Module1
   {
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("ConferenceShareStatusCallback::onRemoveShare()", arg);
-    IntPtr windowHandle_cli = new IntPtr((void*) windowHandle);
+    IntPtr windowHandle_cli = new IntPtr(windowHandle);
     ShareStatusCallbackHolder_get((ShareStatusCallbackHolder*) ((byte*) self + 4)).onRemoveShare(succeeded, windowHandle_cli);
   }
   [System.Diagnostics.DebuggerStepThrough()]
@@ -371,22 +371,21 @@ internal partial class Module1
   {
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("LogUploadClientCallback::onCanceled()", arg);
-    // The managed callback holder sits 4 bytes into the native object; it is typed as
-    // LogUploadClientCallback here but is only used as a LogUploadClientCallbackHolder.
-    LogUploadClientCallback* request = (LogUploadClientCallback*) ((byte*) self + 4);
+    // The managed callback holder sits 4 bytes into the native object.
+    LogUploadClientCallbackHolder* holder = (LogUploadClientCallbackHolder*) ((byte*) self + 4);
     // The null check lets upload events arrive before a callback is attached, or after it has been
     // cleared, without failing.
-    if (LogUploadClientCallbackHolder_target((LogUploadClientCallbackHolder*) request) != null) {
-      LogUploadClientCallbackHolder_get((LogUploadClientCallbackHolder*) request).onCanceled();
+    if (LogUploadClientCallbackHolder_target(holder) != null) {
+      LogUploadClientCallbackHolder_get(holder).onCanceled();
     }
   }
   internal static unsafe void LogUploadClientCallback_onFinished(LogUploadClientCallback* self)
   {
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("LogUploadClientCallback::onFinished()", arg);
-    LogUploadClientCallback* request = (LogUploadClientCallback*) ((byte*) self + 4);
-    if (LogUploadClientCallbackHolder_target((LogUploadClientCallbackHolder*) request) != null) {
-      LogUploadClientCallbackHolder_get((LogUploadClientCallbackHolder*) request).onFinished();
+    LogUploadClientCallbackHolder* holder = (LogUploadClientCallbackHolder*) ((byte*) self + 4);
+    if (LogUploadClientCallbackHolder_target(holder) != null) {
+      LogUploadClientCallbackHolder_get(holder).onFinished();
     }
   }
   internal static unsafe void LogUploadClientCallback_onProgress(LogUploadClientCallback* self, int progress, int total)
@@ -395,9 +394,9 @@ internal partial class Module1
     // only one fixed debug line.
     object[] arg = new object[0];
     util_cli.Logger.getInstance().debug("LogUploadClientCallback::onProgress()", arg);
-    LogUploadClientCallback* request = (LogUploadClientCallback*) ((byte*) self + 4);
-    if (LogUploadClientCallbackHolder_target((LogUploadClientCallbackHolder*) request) != null) {
-      LogUploadClientCallbackHolder_get((LogUploadClientCallbackHolder*) request).onProgress(progress, total);
+    LogUploadClientCallbackHolder* holder = (LogUploadClientCallbackHolder*) ((byte*) self + 4);
+    if (LogUploadClientCallbackHolder_target(holder) != null) {
+      LogUploadClientCallbackHolder_get(holder).onProgress(progress, total);
     }
   }
   [System.Diagnostics.DebuggerStepThrough()]
@@ -445,8 +444,8 @@ internal partial class Module1
     // Same deleting-destructor pattern: cleanup always runs, and storage is freed only when bit 0
     // of flags is set.
     LogUploadClientCallback_destruct(self);
-    if ((int) flags % 2 != 0) {
-      delete((void*) self);
+    if (flags % 2 != 0) {
+      delete(self);
     }
     return (void*) self;
   }
@@ -467,48 +466,48 @@ internal partial class Module1
     // The session callback destructors all follow the pattern above: type-specific cleanup, then
     // free only when flags is odd.
     SessionContactRequestCallback_destruct(self);
-    if ((int) flags % 2 != 0) {
-      delete((void*) self);
+    if (flags % 2 != 0) {
+      delete(self);
     }
     return (void*) self;
   }
   internal static unsafe void* SessionGetUserNameCallback_deletingDestructor(SessionGetUserNameCallback* self, uint flags)
   {
     SessionGetUserNameCallback_destruct(self);
-    if ((int) flags % 2 != 0) {
-      delete((void*) self);
+    if (flags % 2 != 0) {
+      delete(self);
     }
     return (void*) self;
   }
   internal static unsafe void* SessionUploadLogFileCallback_deletingDestructor(SessionUploadLogFileCallback* self, uint flags)
   {
     SessionUploadLogFileCallback_destruct(self);
-    if ((int) flags % 2 != 0) {
-      delete((void*) self);
+    if (flags % 2 != 0) {
+      delete(self);
     }
     return (void*) self;
   }
   internal static unsafe void* LocalMessageHandler_deletingDestructor(LocalMessageHandler* self, uint flags)
   {
     LocalMessageHandler_destruct(self);
-    if ((int) flags % 2 != 0) {
-      delete((void*) self);
+    if (flags % 2 != 0) {
+      delete(self);
     }
     return (void*) self;
   }
   internal static unsafe void* VCSessionListener_deletingDestructor(VCSessionListener* self, uint flags)
   {
     VCSessionListener_destruct(self);
-    if ((int) flags % 2 != 0) {
-      delete((void*) self);
+    if (flags % 2 != 0) {
+      delete(self);
     }
     return (void*) self;
   }
   internal static unsafe void* VCContactChangedListener_deletingDestructor(VCContactChangedListener* self, uint flags)
   {
     VCContactChangedListener_destruct(self);
-    if ((int) flags % 2 != 0) {
-      delete((void*) self);
+    if (flags % 2 != 0) {
+      delete(self);
     }
     return (void*) self;
   }

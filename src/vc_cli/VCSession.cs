@@ -70,7 +70,7 @@ namespace vc_cli
                 string errorLog = "OnCurrentDomainUnhandledException: " + e.ExceptionObject.ToString() + "\n";
                 // Environment.StackTrace is the stack of this handler, not the stack of the
                 // original throw; the exception's own trace is already in ToString.
-                errorLog += Environment.StackTrace.ToString();
+                errorLog += Environment.StackTrace;
                 util_cli.Logger.getInstance().error("{0}", new Object[] { errorLog });
             }
             catch (Exception)
@@ -84,7 +84,7 @@ namespace vc_cli
             try
             {
                 string errorLog = "OnThreadException: " + e.Exception.ToString() + "\n";
-                errorLog += Environment.StackTrace.ToString();
+                errorLog += Environment.StackTrace;
                 util_cli.Logger.getInstance().error("{0}", new Object[] { errorLog });
             }
             catch (Exception)
@@ -326,7 +326,7 @@ namespace vc_cli
             if (null != pv)
             {
                 Module1.VCSessionListener_destruct(pv);
-                Module1.delete((void*)pv);
+                Module1.delete(pv);
                 this.m_VCSessionListener = null;
             }
         }
@@ -371,7 +371,7 @@ namespace vc_cli
             if (null != pv)
             {
                 Module1.VCContactChangedListener_destruct(pv);
-                Module1.delete((void*)pv);
+                Module1.delete(pv);
                 this.m_VCContactChangedListener = null;
             }
         }
@@ -416,7 +416,7 @@ namespace vc_cli
             if (null != pv)
             {
                 Module1.LocalMessageHandler_destruct(pv);
-                Module1.delete((void*)pv);
+                Module1.delete(pv);
                 this.m_VCMessageHandler = null;
             }
         }
